@@ -1,0 +1,53 @@
+using BraroVo.Helper;
+using BraroVo.Helper.Enums;
+using BraroVo.Models;
+using BraroVo.Models.Integrations.DorreRex;
+using BraroVo.Models.ObvavoApi;
+using BraroVo.Models.GoogleAnalytics;
+using BraroVo.Services;
+using BraroVo.Shared.Layout;
+using Microsoft.AspNetCore.Components;
+using BraroVo.Models.Themes;
+using Blazored.LocalStorage;
+using BraroVo.Models.Entities;
+
+namespace BraroVo.Pages.UserData
+{
+    [Route("/internalPrivacy")]
+    public partial class InternalPrivacyPolicy
+    {
+        [Inject] ObvavoApiService obvavoService { get; set; }
+        [Inject] ApplicationInfo info { get; set; }
+        [Inject] ThemeState themeState { get; set; }
+        [Inject] IFirebaseAnalyticsService firebase { get; set; }
+        [Inject] ILocalStorageService localStorage { get; set; }
+        [Inject] NavigationManager navigator { get; set; }
+        [Inject] CepApiService cep { get; set; }
+        [Inject] JavaScriptWrapper js { get; set; }
+        [Inject] ObvavoApiService api { get; set; }
+        string temp = string.Empty;
+        string privacy = string.Empty;
+        [CascadingParameter]
+        public SearchStatus? SearchStatus { get; set; }
+        /// <summary>
+        /// SearchStatus must be cascaded by an enclosing component. Its Success flag is set to
+        /// false only after the policy has loaded.
+        /// </summary>
+        protected override async Task OnInitializedAsync()
+        {
+            await GetPrivacy();
+            SearchStatus!.Success = false;
+
+            StateHasChanged();
+        }
+        async Task GetPrivacy()
+        {
+            temp = await obvavoService.GetPrivacy();
+            // The JSON reply is unwrapped by plain string replacement. Literal \n\n pairs become
+            // HTML breaks, and the leading {"privacy":" and every "} are removed. The result is
+            // rendered as raw markup.
+            privacy = temp.Replace("\\n\\n", "<br/> <br/>").Replace("{\"privacy\":\"", "").Replace("\"}", "");
+
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Net.Http.Json;
+using System.Text.Json;
+using BraroVo.Models;
+namespace BraroVo.Services
+{
+    public class CepApiService
+    {
+        private HttpClient _httpClient;
+        /// <summary>
+        /// Case-insensitive matching lets the service's lowercase JSON names bind to these
+        /// Pascal-case properties.
+        /// </summary>
+        private readonly JsonSerializerOptions _options = new JsonSerializerOptions()
+        {
+            PropertyNameCaseInsensitive = true
+        };
+        public CepApiService()
+        {
+            _httpClient = new HttpClient()
+            {
+                BaseAddress = new Uri("https://viacep.com.br/"),
+            };
+        }
+        public async Task<AddressResult> GetAddress(string cep)
+        {
+            // Dots and hyphens are removed so a formatted postal code becomes digits only before
+            // it is placed in the request path.
+            cep = cep.Replace(".", "").Replace("-", "");
+            var response = await _httpClient.GetAsync($"/ws/{cep}/json/");
+            // The status code is never checked, so an error response body is still handed to the
+            // deserializer.
+            string responseContent = await response.Content.ReadAsStringAsync();
+            return JsonSerializer.Deserialize<AddressResult>(responseContent, _options);
+        }
+    }
+    public class AddressResult
+    {
+        public string Cep { get; set; }
+        public string Logradouro { get; set; }
+        public string Complemento { get; set; }
+        public string Bairro { get; set; }
+        public string Localidade { get; set; }
+        public string Uf { get; set; }
+        public string Unidade { get; set; }
+        public string Ibge { get; set; }
+        public string Gia { get; set; }
+    }
+}
