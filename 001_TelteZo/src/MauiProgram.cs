@@ -173,7 +173,7 @@ public static class MauiProgram
         //Theme
         builder.Services.AddSingleton((s) => new ThemeState()
         {
-            Platform = BraroVo.Models.Themes.Platform.Android
+            Platform = BraroVo.Models.Themes.Platform.Mobile
         });
 
         builder.Services.AddCredentialManagerService(googleClientId);

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Text.Json;
-using static BraroVo.Models.BudgetingModels;
+using BraroVo.Models.BudgetingModels;
 using Microsoft.AspNetCore.Components;
 
 namespace BraroVo.Helper;
@@ -32,7 +32,7 @@ public static class Extensions
     /// A result is kept only if the part number and the maker each show up, either inside the title
     /// as a case-insensitive substring or as an exact attribute value.
     /// </summary>
-    public static bool FilterResults(Result result, string partNumber, string maker)
+    public static bool FilterResults(this Result result, string partNumber, string maker)
         => (result.Title.Contains(partNumber, StringComparison.OrdinalIgnoreCase)
         || result.Attributes.Any(a => a.ValueName?.Equals(partNumber, StringComparison.OrdinalIgnoreCase) ?? false))
         && (result.Title.Contains(maker, StringComparison.OrdinalIgnoreCase)

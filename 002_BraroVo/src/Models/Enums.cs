@@ -20,7 +20,8 @@ namespace BraroVo.Models
         Fipe = 13,
         Index = 14,
         Budgeting = 15,
-        History = 16
+        History = 16,
+        Wrong = 17
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Primitives;
 using BraroVo.Helper;
 using BraroVo.Models;
-using BraroVo.Models.ApiResponse;
 using BraroVo.Models.GoogleAnalytics;
 using BraroVo.Models.ObvavoApi;
 using BraroVo.Models.Themes;
@@ -16,6 +15,8 @@ using BraroVo.Shared;
 using BraroVo.Shared.Layout;
 using System.Net.Http.Json;
 using System.Text.RegularExpressions;
+using Extensions = BraroVo.Helper.Extensions;
+using RevisionPlan = BraroVo.Models.ObvavoApi.RevisionPlan;
 
 namespace BraroVo.Pages;
 

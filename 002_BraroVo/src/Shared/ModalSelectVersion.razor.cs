@@ -106,7 +106,7 @@ namespace BraroVo.Shared
             builder.CloseElement();
         }
 
-        public void Open(Dictionary<int, string> versions, int selectedVersion)
+        public void Open(Dictionary<int, string> versions, int selectedVersion = 0)
         {
             selectedVersionId = selectedVersion;
             Versions = versions;

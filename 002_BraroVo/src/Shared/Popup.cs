@@ -126,7 +126,7 @@ namespace BraroVo.Shared
         /// The first argument is accepted but not stored or shown. Open is called from outside, so
         /// it calls StateHasChanged itself to repaint.
         /// </summary>
-        public void Open(string textLine3, string textLine1, string textLine2, string icon, Models.PopStyle style)
+        public void Open(string textLine3, string textLine1, string textLine2, string icon, Models.PopStyle style = Models.PopStyle.Warning)
         {
             _textLine1 = textLine1;
             _textLine2 = textLine2;
@@ -143,14 +143,14 @@ namespace BraroVo.Shared
         }
 
         /// <summary>
-        /// Maps Error to "warning" and Success to "check_circle"; every other style gives an empty
+        /// Maps Warning to "warning" and Success to "check_circle"; every other style gives an empty
         /// class.
         /// </summary>
         string getStyle()
         {
             switch (_style)
             {
-                case Models.PopStyle.Error:
+                case Models.PopStyle.Warning:
                     {
                         return "warning";
                     }

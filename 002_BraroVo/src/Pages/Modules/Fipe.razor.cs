@@ -45,7 +45,7 @@ public class Fipe : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        if (themeState.Platform == Platform.Desktop)
+        if (themeState.Platform == Platform.Web)
         {
             if (searchResult?.FipeData is not null)
             {

@@ -11,6 +11,8 @@ using BraroVo.Models.Themes;
 using BraroVo.Services;
 using BraroVo.Shared;
 using BraroVo.Shared.Components;
+using Revision = BraroVo.Models.BudgetingModels.Revision;
+using RevisionPart = BraroVo.Models.BudgetingModels.RevisionPart;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -146,7 +148,7 @@ namespace BraroVo.Pages.Modules
                     {
                         foreach (var rp in lastRevision.RevisionParts)
                         {
-                            SelectedParts.Add(new AftermarketPart() { Amount = rp.Amount, Description = rp.Description, Maker = rp.OriginalMaker, PartNumber = rp.PartNumber, Price = rp.Price });
+                            SelectedParts.Add(new AftermarketPart() { Id = rp.PartId, Amount = rp.Amount, Description = rp.Description, Maker = rp.OriginalMaker, PartNumber = rp.PartNumber, Price = rp.OriginalPrice });
                         }
                         // OpenListParts is a one-shot request from elsewhere to open the list
                         // panel. It is cleared here so the panel does not reopen on a later load.

@@ -43,7 +43,7 @@ namespace BraroVo.Pages.Modules
         /// </summary>
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
-            if (themeState.Platform == Platform.Desktop) // if is web page
+            if (themeState.Platform == Platform.Web) // if is web page
             {
                 // Until OnAfterRenderAsync has copied the data, the first render of every visit
                 // always shows the unavailable message. Revisions is only ever assigned a

@@ -1,12 +1,9 @@
 using Microsoft.AspNetCore.Components;
 using BraroVo.Models;
-using BraroVo.Models.Data;
 using BraroVo.Models.GoogleAnalytics;
-using BraroVo.Models.Obvavo;
 using BraroVo.Models.ObvavoApi;
 using BraroVo.Models.Themes;
 using BraroVo.Services;
-using BraroVo.View.Builder;
 
 namespace BraroVo.Pages.Modules
 {

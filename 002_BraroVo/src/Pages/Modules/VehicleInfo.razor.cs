@@ -38,7 +38,7 @@ public class VehicleInfo : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Any platform other than Desktop or Mobile renders nothing.
-        if (themeState.Platform == Platform.Desktop)
+        if (themeState.Platform == Platform.Web)
         {
             builder.OpenRegion(0);
             RenderDesktop(builder);

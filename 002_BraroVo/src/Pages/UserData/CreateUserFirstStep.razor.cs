@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using BraroVo.Helper;
 using BraroVo.Models;
-using BraroVo.Models.Notifications;
 using BraroVo.Models.ObvavoApi;
 using BraroVo.Models.Themes;
 using BraroVo.Services;
@@ -211,9 +210,9 @@ namespace BraroVo.Pages.UserData
             builder.AddAttribute(42, "style", "display: flex");
             builder.OpenElement(43, "div");
             builder.AddAttribute(44, "style", "min-width: 78%; margin-right: 9px");
-            // The CEP field allows 8 characters, but getCep and the address block below both
-            // require more than 8, since the masked form "12345-678" is 9 characters.
-            AddInputLabel(builder, 45, CepMask, requeridCEP, 8, "Digite seu CEP*",
+            // The masked form "12345-678" is 9 characters, which getCep and the address block
+            // below both require.
+            AddInputLabel(builder, 45, CepMask, requeridCEP, 9, "Digite seu CEP*",
                 EventCallback.Factory.Create(this, new Func<Task>(getCep)),
                 "O campo CEP é obrigatório. Verifique a digitação.", user.Cep,
                 EventCallback.Factory.Create<string>(this, new Action<string>(value => user.Cep = value)));

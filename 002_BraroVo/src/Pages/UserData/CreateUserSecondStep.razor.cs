@@ -58,7 +58,7 @@ public class CreateUserSecondStep : ComponentBase
 
     private string title = "REALIZE SEU CADASTRO";
 
-    private ModalAskCompleteUser modalAskCompleteUser;
+    private ModalCompleteUser modalAskCompleteUser;
     private readonly Regex emailRegex = new(@"^[a-zA-Z0-9._%´`+-]+@[a-zA-Z0-9.-]+\.[a-zA-Z]{2,}$", RegexOptions.Compiled);
     private bool isRequired = false;
     private bool sending;

@@ -1,7 +1,5 @@
 using BraroVo.Helper;
-using BraroVo.Helper.Enums;
 using BraroVo.Models;
-using BraroVo.Models.Integrations.DorreRex;
 using BraroVo.Models.ObvavoApi;
 using BraroVo.Models.GoogleAnalytics;
 using BraroVo.Services;
@@ -10,11 +8,8 @@ using BraroVo.Shared.Layout;
 using Microsoft.AspNetCore.Components;
 using BraroVo.Models.Themes;
 using Blazored.LocalStorage;
-using BraroVo.Models.Entities;
-using BraroVo.Models.GoogleAnalytics.GoogleAnalyticsEvents;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
-using BraroVo.Shared.Register.Integration;
 
 namespace BraroVo.Pages.UserData
 {

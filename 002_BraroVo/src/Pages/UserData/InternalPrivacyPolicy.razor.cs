@@ -1,7 +1,5 @@
 using BraroVo.Helper;
-using BraroVo.Helper.Enums;
 using BraroVo.Models;
-using BraroVo.Models.Integrations.DorreRex;
 using BraroVo.Models.ObvavoApi;
 using BraroVo.Models.GoogleAnalytics;
 using BraroVo.Services;
@@ -9,11 +7,11 @@ using BraroVo.Shared.Layout;
 using Microsoft.AspNetCore.Components;
 using BraroVo.Models.Themes;
 using Blazored.LocalStorage;
-using BraroVo.Models.Entities;
 
 namespace BraroVo.Pages.UserData
 {
     [Route("/internalPrivacy")]
+    [Route("/helpdeskPrivacy")]
     public partial class InternalPrivacyPolicy
     {
         [Inject] ObvavoApiService obvavoService { get; set; }

@@ -8,7 +8,6 @@ using BraroVo.Services;
 using System.Web;
 using Blazored.LocalStorage;
 using BraroVo.Models.GoogleAnalytics;
-using BraroVo.Lib.Components;
 
 namespace BraroVo.Pages.UserData.HelpDesk
 {

@@ -3,12 +3,9 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using System.Web;
 using System.Text.RegularExpressions;
-using BraroVo.Models.Modulo;
 using System.Text.Json;
-using BraroVo.Lib.Components;
 using BraroVo.Models;
 using BraroVo.Services;
-using BraroVo.Models.Obvavo;
 using BraroVo.Shared.Layout;
 using BraroVo.Models.ObvavoApi;
 using BraroVo.Shared;
@@ -24,6 +21,7 @@ namespace BraroVo.Pages.UserData.HelpDesk
 {
     [Layout(typeof(RawLayout))]
     [Route("/contactUs")]
+    [Route("/helpdeskexternal")]
     public partial class ContactUs
     {
         [CascadingParameter]

@@ -42,7 +42,7 @@ namespace BraroVo.Pages.UserData.Profile
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            if (themeState.Platform == Platform.Desktop)
+            if (themeState.Platform == Platform.Web)
             {
                 builder.OpenComponent<BodyPages>(0);
                 builder.AddComponentParameter(1, "Style", "width: 70vw;height: 100vh;");

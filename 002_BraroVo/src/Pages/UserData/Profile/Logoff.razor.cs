@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using BraroVo.Models;
 using BraroVo.Models.GoogleAnalytics;
-using BraroVo.Models.Response.API;
 using BraroVo.Models.Themes;
 using BraroVo.Services;
 using BraroVo.Shared.Layout;

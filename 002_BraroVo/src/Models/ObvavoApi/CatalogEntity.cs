@@ -1,0 +1,102 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace BraroVo.Models.ObvavoApi
+{
+    /// <summary>
+    /// A genuine part of the vehicle's maker.
+    /// </summary>
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class Part
+    {
+        [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public string PartNumber { get; set; }
+
+        [DataMember]
+        public decimal Price { get; set; }
+    }
+
+    /// <summary>
+    /// A part of another maker, with its reference price; Amount is the quantity on a list.
+    /// </summary>
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class AftermarketPart
+    {
+        [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
+        public string Maker { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public string PartNumber { get; set; }
+
+        [DataMember]
+        public decimal Price { get; set; }
+
+        [DataMember]
+        public int Amount { get; set; }
+    }
+
+    /// <summary>
+    /// A group of parts ("Grupo de Peças").
+    /// </summary>
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class Set
+    {
+        [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+    }
+
+    /// <summary>
+    /// The common name of a part inside a set ("Peça").
+    /// </summary>
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class Nickname
+    {
+        [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+    }
+
+    /// <summary>
+    /// Element types of the list wrappers in XblEntity.cs; no member of theirs is read.
+    /// </summary>
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class Category { }
+
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class Maker { }
+
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class Model { }
+
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class OriginalMaker { }
+
+    [DataContract(Namespace = "")]
+    [Serializable]
+    public class NicknameAndPart { }
+}
