@@ -14,11 +14,11 @@ namespace BraroVo.Services
         {
             PropertyNameCaseInsensitive = true
         };
-        public CepApiService()
+        public CepApiService(string baseAddress = "https://viacep.com.br/")
         {
             _httpClient = new HttpClient()
             {
-                BaseAddress = new Uri("https://viacep.com.br/"),
+                BaseAddress = new Uri(baseAddress),
             };
         }
         public async Task<AddressResult> GetAddress(string cep)

@@ -32,11 +32,11 @@ namespace BraroVo.Services
 
         /// <summary>
         /// rootPath is where GetToken navigates when no token is found. isWeb and appVersion pick
-        /// which extra header goes on every request.
+        /// which extra header goes on every request. baseAddress is the vehicle API server.
         /// </summary>
         public ObvavoApiService(JavaScriptWrapper runtime, NavigationManager navigator, ILocalStorageService localStorage, 
                    Action<HttpRequestMessage> customizeRequest = null, string rootPath = "tutorial", bool isWeb = false, 
-                   string appVersion = "")
+                   string appVersion = "", string baseAddress = "https://vehicle-api.example/")
         {
             Js = runtime;
             Navigator = navigator;
@@ -52,7 +52,7 @@ namespace BraroVo.Services
             // paths in the methods resolve against these hosts.
             _httpClient = new HttpClient
             {
-                BaseAddress = new Uri("https://vehicle-api.example/")
+                BaseAddress = new Uri(baseAddress)
                 
             };
 
