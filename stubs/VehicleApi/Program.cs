@@ -22,8 +22,9 @@ public static class Program
     {
         var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
         builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping);
+        var store = new Store(Path.Combine(AppContext.BaseDirectory, "data"), builder.Configuration.GetValue("RequestLimit", 3));
+        builder.Services.AddSingleton(store);
         var app = builder.Build();
-        var store = new Store(Path.Combine(AppContext.BaseDirectory, "data"), app.Configuration.GetValue("RequestLimit", 3));
         MapAccounts(app, store);
         MapContent(app, store);
         MapVehicles(app, store);
