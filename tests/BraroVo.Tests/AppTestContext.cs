@@ -59,7 +59,10 @@ public class AppTestContext : BunitContext
     public IRenderedComponent<Main> Open(string uri)
     {
         Navigation.NavigateTo(uri);
-        return Render<Main>();
+        var main = Render<Main>();
+        // Main renders a second time to hand the popup and the modals down.
+        main.WaitForState(() => main.RenderCount >= 2);
+        return main;
     }
 
     /// <summary>
