@@ -40,11 +40,14 @@ window.jsWrapperFunctions = (function () {
     }
 
     function updateMasksNoDelay() {
+        // The mask is looked up on each input, since a field's class can change (plate or chassi).
         document.querySelectorAll("input").forEach(input => {
-            const mask = maskOf(input);
-            if (!mask || input.dataset.masked) return;
+            if (!maskOf(input) || input.dataset.masked) return;
             input.dataset.masked = "true";
-            input.addEventListener("input", () => { input.value = mask(input.value); });
+            input.addEventListener("input", () => {
+                const mask = maskOf(input);
+                if (mask) input.value = mask(input.value);
+            });
         });
     }
 
