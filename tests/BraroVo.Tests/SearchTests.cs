@@ -140,9 +140,10 @@ public class SearchTests : IClassFixture<StandInApi>
         Click(main, "Completar cadastro");
         main.WaitForAssertion(() => Assert.EndsWith("/editRegister", ctx.Navigation.Uri), Wait);
 
+        main.WaitForAssertion(() => Assert.Contains("Conta Sem Documento", main.Markup), Wait);
         Click(main, "Editar");
-        main.Find("input.cpf").Change("529.982.247-25");
-        main.Find("input.input-checkbox").Change(true);
+        main.WaitForAssertion(() => main.Find("input.cpf").Change("529.982.247-25"), Wait);
+        main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
         Click(main, "Salvar alterações");
         main.WaitForAssertion(() => Assert.Equal("529.982.247-25", account.Document), Wait);
 

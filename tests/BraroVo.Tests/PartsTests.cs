@@ -1,0 +1,138 @@
+using Bunit;
+using Xunit;
+
+namespace BraroVo.Tests;
+
+public class PartsTests : IClassFixture<StandInApi>
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+    private readonly StandInApi api;
+    public PartsTests(StandInApi api) => this.api = api;
+
+    private static void Click(IRenderedComponent<Main> main, string text, int index = 0)
+        => main.WaitForAssertion(() => main.FindAll("*").Where(e => e.HasAttribute("blazor:onclick") && e.TextContent.Trim() == text).ElementAt(index).Click(), Wait);
+
+    private static void ClickContaining(IRenderedComponent<Main> main, string text)
+        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
+
+    /// <summary>
+    /// Logs in (a new account, so its budgets are its own), searches the full vehicle and opens
+    /// the parts module.
+    /// </summary>
+    private async Task<(AppTestContext, IRenderedComponent<Main>)> OpenParts(string email = null)
+    {
+        var ctx = new AppTestContext(api);
+        var login = ctx.Services.GetService(typeof(BraroVo.Services.LoginService)) as BraroVo.Services.LoginService;
+        email ??= $"pecas{Guid.NewGuid():N}@teltezo.example";
+        Assert.True(await login.LoginWithUsernameGoogle(email, "Conta Peças", new BraroVo.Models.UserGoogle()));
+        api.Store.Find(email).Document = "529.982.247-25";
+        var main = ctx.Open("/");
+        main.WaitForElement("input.input-search", Wait).Change("ABC1D23");
+        ClickContaining(main, "Pesquisar Agora");
+        ClickContaining(main, "Pesquisa de peças");
+        main.WaitForAssertion(() => Assert.Contains("Freios", main.Markup), Wait);
+        return (ctx, main);
+    }
+
+    private static void Browse(IRenderedComponent<Main> main, string setId, string nicknameId)
+    {
+        main.FindAll("select")[0].Change(setId);
+        main.WaitForAssertion(() => Assert.True(main.FindAll("select")[1].QuerySelectorAll("option").Length > 1), Wait);
+        main.FindAll("select")[1].Change(nicknameId);
+        main.WaitForAssertion(() => Assert.Contains("Adicionar item", main.Markup), Wait);
+    }
+
+    [Fact]
+    public async Task BrowseShowsGenuineAndAftermarketPartsWithTheirOffers()
+    {
+        var (ctx, main) = await OpenParts();
+        using var _ = ctx;
+        Browse(main, "1", "1");
+
+        Assert.Contains("030115561AN", main.Markup);
+        Assert.Contains("R$ 58,90", main.Markup);
+        Assert.Contains("W712", main.Markup);
+        main.WaitForAssertion(() => Assert.Equal(2, main.FindAll("img[src$='mercado-livre.png']").Count), Wait);
+
+        main.WaitForAssertion(() => main.FindAll("img[src$='mercado-livre.png']")[0].ParentElement.Click(), Wait);
+        main.WaitForAssertion(() => Assert.Contains("Filtro Óleo Gol 1.0 030115561AN Volkswagen", main.Markup), Wait);
+        Assert.Contains("Peça Usada", main.Markup);
+        ClickContaining(main, "Ver mais");
+        main.WaitForAssertion(() => Assert.Contains("Filtro De Óleo Original Volkswagen 030115561AN", main.Markup), Wait);
+    }
+
+    [Fact]
+    public async Task KeywordSearchPicksTheGroupAndPartOrSaysNotRegistered()
+    {
+        var (ctx, main) = await OpenParts();
+        using var _ = ctx;
+        main.Find("input[placeholder='Pesquisar peça']").Change("xyz");
+        main.Find("input[placeholder='Pesquisar peça']").KeyUp("Enter");
+        main.WaitForAssertion(() => Assert.Contains("Peça não cadastrada.", main.Markup), Wait);
+
+        main.Find("input[placeholder='Pesquisar peça']").Change("pastilha");
+        main.Find("input[placeholder='Pesquisar peça']").KeyUp("Enter");
+        main.WaitForAssertion(() => Assert.Contains("PASTILHA DE FREIO DIANTEIRA", main.Markup), Wait);
+        ClickContaining(main, "PASTILHA DE FREIO DIANTEIRA");
+        main.WaitForAssertion(() => Assert.Contains("6RU698151", main.Markup), Wait);
+        Assert.Contains("N1234", main.Markup);
+    }
+
+    [Fact]
+    public async Task AddedPartsAreListedAndOneIsRemoved()
+    {
+        var (ctx, main) = await OpenParts();
+        using var _ = ctx;
+        Browse(main, "2", "3");
+        Click(main, "Adicionar item", 0);
+        Click(main, "Adicionar item", 1);
+        main.WaitForAssertion(() => Assert.Contains("Ver Lista (2)", main.Markup), Wait);
+
+        var list = main.Find(".header-list-selecteds");
+        Assert.Contains("6RU698151", list.TextContent);
+        Assert.Contains("R$ 119,00", list.TextContent);
+        Click(main, "delete", 0);
+        main.WaitForAssertion(() => Assert.Contains("Ver Lista (1)", main.Markup), Wait);
+        Assert.DoesNotContain("6RU698151", main.Find(".header-list-selecteds").TextContent);
+        Assert.Contains("N1234", main.Find(".header-list-selecteds").TextContent);
+    }
+
+    [Fact]
+    public async Task ASavedListComesBackWithItsPrices()
+    {
+        var email = $"lista{Guid.NewGuid():N}@teltezo.example";
+        var (ctx, main) = await OpenParts(email);
+        using (ctx)
+        {
+            Browse(main, "2", "3");
+            Click(main, "Adicionar item", 1);
+            Click(main, "Salvar");
+            main.WaitForAssertion(() => Assert.Contains("Lista salva.", main.Markup), Wait);
+        }
+        var revision = api.Store.Revisions.Last();
+        Assert.Equal(119m, (decimal)revision["RevisionParts"][0]["OriginalPrice"]);
+
+        var (ctx2, main2) = await OpenParts(email);
+        using var _ = ctx2;
+        main2.WaitForAssertion(() => Assert.Contains("Ver Lista (1)", main2.Markup), Wait);
+        Assert.Contains("R$ 119,00", main2.Find(".header-list-selecteds").TextContent);
+    }
+
+    [Fact]
+    public async Task PrintStoresTheListAndTheSearchForThePrintPage()
+    {
+        var (ctx, main) = await OpenParts();
+        using var _ = ctx;
+        Browse(main, "2", "3");
+        Click(main, "Adicionar item", 1);
+        Click(main, "Ocultar preços");
+        Click(main, "Imprimir");
+
+        main.WaitForAssertion(() => Assert.EndsWith("/listadepecas/True/VOLKSWAGEN/back", ctx.Navigation.Uri), Wait);
+        main.WaitForAssertion(() => Assert.Contains("Pastilha de freio N1234", main.Markup), Wait);
+        Assert.Contains("ABC1D23", main.Markup);
+        Assert.DoesNotContain("<th>Preço</th>", main.Markup);
+        ctx.JSInterop.VerifyInvoke("jsWrapperFunctions.printAndBack");
+        Assert.True(ctx.Storage.Items.ContainsKey("SearchResult"));
+    }
+}
