@@ -87,7 +87,7 @@ public class History : ComponentBase
         // The list renders only once every request has an entry in hasParts, which
         // OnInitializedAsync fills one request at a time; until then, and when there are no
         // requests, the empty-history message shows instead.
-        if (user?.Requests != null && hasParts.Count == user.Requests.Count)
+        if (user?.Requests != null && user.Requests.Any() && hasParts.Count == user.Requests.Count)
         {
             foreach (var request in user.Requests)
             {
