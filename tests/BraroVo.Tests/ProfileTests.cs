@@ -1,0 +1,74 @@
+using Bunit;
+using BraroVo.Services;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace BraroVo.Tests;
+
+public class ProfileTests : IClassFixture<StandInApi>
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+    private readonly StandInApi api;
+    public ProfileTests(StandInApi api) => this.api = api;
+
+    private static void Click(IRenderedComponent<Main> main, string text)
+        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
+
+    /// <summary>
+    /// A new account made through registration's own endpoints, active and logged in.
+    /// </summary>
+    private async Task<(AppTestContext, string)> NewAccount()
+    {
+        var ctx = new AppTestContext(api);
+        var email = $"perfil{Guid.NewGuid():N}@teltezo.example";
+        var service = ctx.Services.GetRequiredService<ObvavoApiService>();
+        await service.CreateUserTeltezo(new BraroVo.Models.TrialClient
+        {
+            Email = email, Password = "Senha123", Name = "Perfil Teste", Document = "529.982.247-25", Phone = "(11) 98765-4321",
+            Cep = "01310-100", Address = "Avenida Paulista", Number = "1", Neighborhood = "Bela Vista", CityId = 3550308, SegmentId = 1, AcceptTerms = true
+        });
+        Assert.Equal("OK", await service.CodeConfirmation(email, api.Store.Find(email).Code));
+        await ctx.LogIn(email, "Senha123");
+        return (ctx, email);
+    }
+
+    [Fact]
+    public async Task EditAndSaveKeepsTheNewDataWithTheCepsAddress()
+    {
+        var (ctx, email) = await NewAccount();
+        using var _ = ctx;
+        var main = ctx.Open("/editRegister");
+        main.WaitForAssertion(() => Assert.Contains("Perfil Teste", main.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);
+        Click(main, "Editar");
+        main.WaitForAssertion(() => main.Find("input[placeholder='Digite seu nome']").Change("Perfil Alterado"), Wait);
+        main.Find("input[placeholder='Digite seu CEP']").Input("20040-020");
+        main.WaitForAssertion(() => Assert.Equal("Avenida Rio Branco", main.Find("input[placeholder='Digite seu endereço']").GetAttribute("value")), Wait);
+        main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
+        Click(main, "Salvar alterações");
+
+        main.WaitForAssertion(() => Assert.Contains("Suas alterações foram salvas", main.Markup), Wait);
+        var account = api.Store.Find(email);
+        Assert.Equal("Perfil Alterado", account.Name);
+        Assert.Equal(3304557, account.CityId);
+
+        var reopened = ctx.Open("/editRegister");
+        reopened.WaitForAssertion(() => Assert.Equal("Perfil Alterado", reopened.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);
+    }
+
+    [Fact]
+    public async Task DeletionDeactivatesTheAccountAndLogsOff()
+    {
+        var (ctx, email) = await NewAccount();
+        using var _ = ctx;
+        var main = ctx.Open("/editRegister");
+        Click(main, "Cancelar cadastro");
+        main.WaitForAssertion(() => Assert.EndsWith("/exclusion", ctx.Navigation.Uri), Wait);
+        main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
+        Click(main, "Solicitar cancelamento da conta");
+
+        main.WaitForAssertion(() => Assert.Contains("Entrar com Google", main.Markup), Wait);
+        Assert.False(api.Store.Find(email).Active);
+        Assert.False(ctx.Storage.Items.ContainsKey("token"));
+        Assert.False(await ctx.Services.GetRequiredService<LoginService>().LoginWithUsername(email, "Senha123"));
+    }
+}
