@@ -1,0 +1,86 @@
+using Bunit;
+using Xunit;
+
+namespace BraroVo.Tests;
+
+public class HelpDeskTests : IClassFixture<StandInApi>
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+    private readonly StandInApi api;
+    public HelpDeskTests(StandInApi api) => this.api = api;
+
+    private static void Click(IRenderedComponent<Main> main, string text)
+        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
+
+    private async Task<(AppTestContext, IRenderedComponent<Main>)> HelpDesk()
+    {
+        var ctx = new AppTestContext(api);
+        await ctx.LogIn();
+        return (ctx, ctx.Open("/helpdesk"));
+    }
+
+    [Fact]
+    public async Task FaqTitlesOpenTheirAnswers()
+    {
+        var (ctx, main) = await HelpDesk();
+        using var _ = ctx;
+        Click(main, "PERGUNTAS FREQUENTES");
+        main.WaitForAssertion(() => Assert.Contains("Como consultar um veículo?", main.Markup), Wait);
+        Assert.Equal(2, main.FindAll(".faq-block.close").Count);
+
+        Click(main, "expand_more");
+        main.WaitForAssertion(() => Assert.Single(main.FindAll(".faq-block.open")), Wait);
+        Assert.Contains("Abra Meu Cadastro", main.Find(".faq-block.open").TextContent);
+    }
+
+    [Fact]
+    public async Task TermsAndPrivacyShowTheirTexts()
+    {
+        var (ctx, main) = await HelpDesk();
+        using var _ = ctx;
+        Click(main, "TERMOS E CONDIÇÕES");
+        main.WaitForAssertion(() => Assert.Contains("Ao usar o aplicativo você aceita estes termos.", main.Markup), Wait);
+        Assert.EndsWith("/helpdeskinternalLicence", ctx.Navigation.Uri);
+
+        ctx.Navigation.NavigateTo("/helpdesk");
+        Click(main, "POLÍTICA DE PRIVACIDADE");
+        main.WaitForAssertion(() => Assert.Contains("Seus dados são usados apenas para prestar o serviço.", main.Markup), Wait);
+        Assert.EndsWith("/helpdeskPrivacy", ctx.Navigation.Uri);
+    }
+
+    /// <summary>
+    /// Fills the contact form, as registration's help link opens it, without a session.
+    /// </summary>
+    private IRenderedComponent<Main> FillContact(AppTestContext ctx, string email)
+    {
+        var main = ctx.Open("/helpdeskexternal");
+        main.WaitForAssertion(() => main.Find("input[placeholder='Digite seu nome']").Change("Maria Contato"), Wait);
+        main.Find("input[placeholder='Digite seu e-mail']").Change(email);
+        main.Find("input[placeholder='Digite aqui o assunto de sua solicitação']").Change("Dúvida");
+        main.Find("textarea").Change("Como consulto pelo chassi?");
+        main.Find("input.input-checkbox").Change(true);
+        Click(main, "Enviar");
+        return main;
+    }
+
+    [Fact]
+    public void ContactMessageReachesTheStandIn()
+    {
+        using var ctx = new AppTestContext(api);
+        var main = FillContact(ctx, "maria.contato@teltezo.example");
+
+        main.WaitForAssertion(() => Assert.Contains("Em breve, você receberá retorno", main.Markup), Wait);
+        Assert.Contains(api.Store.Messages, m => m.Kind == "contato" && (string)m.Body["Email"] == "maria.contato@teltezo.example"
+                                                  && (string)m.Body["Body"] == "Como consulto pelo chassi?");
+    }
+
+    [Fact]
+    public void ContactWithAnInvalidEmailIsNotSent()
+    {
+        using var ctx = new AppTestContext(api);
+        var main = FillContact(ctx, "maria-sem-arroba");
+
+        main.WaitForAssertion(() => Assert.Contains("Todos os campos são obrigatórios!", main.Markup), Wait);
+        Assert.DoesNotContain(api.Store.Messages, m => m.Kind == "contato" && (string)m.Body["Email"] == "maria-sem-arroba");
+    }
+}
