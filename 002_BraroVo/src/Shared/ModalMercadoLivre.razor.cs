@@ -26,8 +26,8 @@ namespace BraroVo.Shared
         private string nicknameDescription;
 
         /// <summary>
-        /// Keeps the offers of mercadoLivreResult that pass FilterResults for the part.
-        /// nicknameId is the part's id, kept with the search it came from.
+        /// Keeps the offers of mercadoLivreResult that pass FilterResults for the part; listing
+        /// them needs no nicknameId.
         /// </summary>
         public Task Search(string maker, string partNumber, bool isGenuine, string nicknameDescription, int nicknameId, MercadoLivreResult mercadoLivreResult)
         {
