@@ -66,6 +66,18 @@ public class AppTestContext : BunitContext
     }
 
     /// <summary>
+    /// Logs in a new account with a complete profile, through Google as the login page does.
+    /// </summary>
+    public async Task<string> LogInNewAccount(StandInApi api, string email = null)
+    {
+        email ??= $"conta{Guid.NewGuid():N}@teltezo.example";
+        var login = Services.GetRequiredService<BraroVo.Services.LoginService>();
+        Assert.True(await login.LoginWithUsernameGoogle(email, "Conta Nova", new BraroVo.Models.UserGoogle()));
+        api.Store.Find(email).Document = "529.982.247-25";
+        return email;
+    }
+
+    /// <summary>
     /// Logs the seeded account in, as the login page does.
     /// </summary>
     public async Task LogIn(string email = "cliente@teltezo.example", string password = "Senha123")
@@ -73,6 +85,32 @@ public class AppTestContext : BunitContext
         var login = Services.GetRequiredService<BraroVo.Services.LoginService>();
         Assert.True(await login.LoginWithUsername(email, password));
     }
+}
+
+public static class MainExtensions
+{
+    public static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+
+    /// <summary>
+    /// Clicks the innermost clickable element whose text contains text, once the page has settled.
+    /// </summary>
+    public static void Click(this IRenderedComponent<Main> main, string text)
+        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
+
+    /// <summary>
+    /// Types the term in home's search box and runs the search.
+    /// </summary>
+    public static void Search(this IRenderedComponent<Main> main, string term)
+    {
+        main.WaitForAssertion(() => main.Find("input.input-search").Change(term), Wait);
+        main.Click("Pesquisar Agora");
+    }
+
+    /// <summary>
+    /// Clicks the index-th clickable element whose whole text is text.
+    /// </summary>
+    public static void ClickExact(this IRenderedComponent<Main> main, string text, int index = 0)
+        => main.WaitForAssertion(() => main.FindAll("*").Where(e => e.HasAttribute("blazor:onclick") && e.TextContent.Trim() == text).ElementAt(index).Click(), Wait);
 }
 
 public class DictionaryLocalStorage : ILocalStorageService

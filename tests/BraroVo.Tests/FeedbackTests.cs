@@ -1,16 +1,13 @@
 using Bunit;
 using Xunit;
+using static BraroVo.Tests.MainExtensions;
 
 namespace BraroVo.Tests;
 
 public class FeedbackTests : IClassFixture<StandInApi>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
     private readonly StandInApi api;
     public FeedbackTests(StandInApi api) => this.api = api;
-
-    private static void Click(IRenderedComponent<Main> main, string text)
-        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Trim() == text).Click(), Wait);
 
     private async Task<(AppTestContext, IRenderedComponent<Main>)> FeedbackCard()
     {
@@ -26,9 +23,9 @@ public class FeedbackTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await FeedbackCard();
         using var _ = ctx;
-        Click(main, "5");
+        main.ClickExact("5");
         main.Find("textarea.field-description").Change("Falta a cesta básica de motos");
-        Click(main, "ENVIAR");
+        main.ClickExact("ENVIAR");
 
         main.WaitForAssertion(() => Assert.Contains("Seu feedback foi enviado", main.Markup), Wait);
         Assert.Contains(api.Store.Messages, m => m.Kind == "avaliação" && (int)m.Body["Score"] == 5
@@ -42,7 +39,7 @@ public class FeedbackTests : IClassFixture<StandInApi>
         var (ctx, main) = await FeedbackCard();
         using var _ = ctx;
         var sent = api.Store.Messages.Count;
-        Click(main, "ENVIAR");
+        main.ClickExact("ENVIAR");
 
         main.WaitForAssertion(() => Assert.Contains("É necessário selecionar uma nota", main.Markup), Wait);
         Assert.Equal(sent, api.Store.Messages.Count);
@@ -53,11 +50,11 @@ public class FeedbackTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await FeedbackCard();
         using var _ = ctx;
-        Click(main, "7");
-        Click(main, "ENVIAR");
+        main.ClickExact("7");
+        main.ClickExact("ENVIAR");
 
         main.WaitForAssertion(() => Assert.Contains("Avaliar agora", main.Markup), Wait);
-        Click(main, "Agora não");
+        main.ClickExact("Agora não");
         main.WaitForAssertion(() => Assert.DoesNotContain("Avaliar agora", main.Markup), Wait);
     }
 }

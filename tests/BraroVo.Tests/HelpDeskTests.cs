@@ -1,16 +1,13 @@
 using Bunit;
 using Xunit;
+using static BraroVo.Tests.MainExtensions;
 
 namespace BraroVo.Tests;
 
 public class HelpDeskTests : IClassFixture<StandInApi>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
     private readonly StandInApi api;
     public HelpDeskTests(StandInApi api) => this.api = api;
-
-    private static void Click(IRenderedComponent<Main> main, string text)
-        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
 
     private async Task<(AppTestContext, IRenderedComponent<Main>)> HelpDesk()
     {
@@ -24,11 +21,11 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await HelpDesk();
         using var _ = ctx;
-        Click(main, "PERGUNTAS FREQUENTES");
+        main.Click("PERGUNTAS FREQUENTES");
         main.WaitForAssertion(() => Assert.Contains("Como consultar um veículo?", main.Markup), Wait);
         Assert.Equal(2, main.FindAll(".faq-block.close").Count);
 
-        Click(main, "expand_more");
+        main.Click("expand_more");
         main.WaitForAssertion(() => Assert.Single(main.FindAll(".faq-block.open")), Wait);
         Assert.Contains("Abra Meu Cadastro", main.Find(".faq-block.open").TextContent);
     }
@@ -38,12 +35,12 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await HelpDesk();
         using var _ = ctx;
-        Click(main, "TERMOS E CONDIÇÕES");
+        main.Click("TERMOS E CONDIÇÕES");
         main.WaitForAssertion(() => Assert.Contains("Ao usar o aplicativo você aceita estes termos.", main.Markup), Wait);
         Assert.EndsWith("/helpdeskinternalLicence", ctx.Navigation.Uri);
 
         ctx.Navigation.NavigateTo("/helpdesk");
-        Click(main, "POLÍTICA DE PRIVACIDADE");
+        main.Click("POLÍTICA DE PRIVACIDADE");
         main.WaitForAssertion(() => Assert.Contains("Seus dados são usados apenas para prestar o serviço.", main.Markup), Wait);
         Assert.EndsWith("/helpdeskPrivacy", ctx.Navigation.Uri);
     }
@@ -59,7 +56,7 @@ public class HelpDeskTests : IClassFixture<StandInApi>
         main.Find("input[placeholder='Digite aqui o assunto de sua solicitação']").Change("Dúvida");
         main.Find("textarea").Change("Como consulto pelo chassi?");
         main.Find("input.input-checkbox").Change(true);
-        Click(main, "Enviar");
+        main.Click("Enviar");
         return main;
     }
 

@@ -3,22 +3,18 @@ using BraroVo.Models.BudgetingModels;
 using BraroVo.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
+using static BraroVo.Tests.MainExtensions;
 
 namespace BraroVo.Tests;
 
 public class HistoryTests : IClassFixture<StandInApi>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
     private readonly StandInApi api;
     public HistoryTests(StandInApi api) => this.api = api;
 
-    private static void Click(IRenderedComponent<Main> main, string text)
-        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
-
     private static void Search(IRenderedComponent<Main> main, string term)
     {
-        main.WaitForAssertion(() => main.Find("input.input-search").Change(term), Wait);
-        Click(main, "Pesquisar Agora");
+        main.Search(term);
         main.WaitForAssertion(() => Assert.Contains("FICHA CADASTRAL", main.Markup), Wait);
     }
 
@@ -28,9 +24,7 @@ public class HistoryTests : IClassFixture<StandInApi>
     private async Task<(AppTestContext, IRenderedComponent<Main>)> Home()
     {
         var ctx = new AppTestContext(api);
-        var email = $"historico{Guid.NewGuid():N}@teltezo.example";
-        Assert.True(await ctx.Services.GetRequiredService<LoginService>().LoginWithUsernameGoogle(email, "Conta Histórico", new BraroVo.Models.UserGoogle()));
-        api.Store.Find(email).Document = "529.982.247-25";
+        await ctx.LogInNewAccount(api);
         return (ctx, ctx.Open("/"));
     }
 
@@ -39,13 +33,13 @@ public class HistoryTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await Home();
         using var _ = ctx;
-        Click(main, "Histórico");
+        main.Click("Histórico");
         main.WaitForAssertion(() => Assert.Contains("Você ainda não possui consultas no TelteZo.", main.Markup), Wait);
 
-        Click(main, "Início");
+        main.Click("Início");
         Search(main, "ABC1D23");
-        Click(main, "Início");
-        Click(main, "Histórico");
+        main.Click("Início");
+        main.Click("Histórico");
         main.WaitForAssertion(() => Assert.Contains("VOLKSWAGEN GOL 1.0 MPI TOTAL FLEX", main.Markup), Wait);
         Assert.Contains("ABC1D23", main.Markup);
         Assert.DoesNotContain("Ver Lista Salva", main.Markup);
@@ -57,9 +51,9 @@ public class HistoryTests : IClassFixture<StandInApi>
         var (ctx, main) = await Home();
         using var _ = ctx;
         Search(main, "DEF4G56");
-        Click(main, "Início");
-        Click(main, "Histórico");
-        Click(main, "Reconsultar Placa");
+        main.Click("Início");
+        main.Click("Histórico");
+        main.Click("Reconsultar Placa");
 
         main.WaitForAssertion(() => Assert.Contains("FICHA CADASTRAL", main.Markup), Wait);
         Assert.Contains("CHEVROLET", main.Markup);
@@ -77,9 +71,9 @@ public class HistoryTests : IClassFixture<StandInApi>
         revision.RevisionParts.Add(new RevisionPart { PartId = 204, Description = "Pastilha de freio N1234", PartNumber = "N1234", OriginalMaker = "BOSCH", OriginalPrice = 119 });
         await service.UpdateRevision(revision);
 
-        Click(main, "Início");
-        Click(main, "Histórico");
-        Click(main, "Ver Lista Salva");
+        main.Click("Início");
+        main.Click("Histórico");
+        main.Click("Ver Lista Salva");
         main.WaitForAssertion(() => Assert.Contains("Ver Lista (1)", main.Markup), Wait);
         Assert.Contains("display-visible-show", main.Markup);
         Assert.Contains("R$ 119,00", main.Find(".header-list-selecteds").TextContent);

@@ -1,19 +1,13 @@
 using Bunit;
 using Xunit;
+using static BraroVo.Tests.MainExtensions;
 
 namespace BraroVo.Tests;
 
 public class PartsTests : IClassFixture<StandInApi>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
     private readonly StandInApi api;
     public PartsTests(StandInApi api) => this.api = api;
-
-    private static void Click(IRenderedComponent<Main> main, string text, int index = 0)
-        => main.WaitForAssertion(() => main.FindAll("*").Where(e => e.HasAttribute("blazor:onclick") && e.TextContent.Trim() == text).ElementAt(index).Click(), Wait);
-
-    private static void ClickContaining(IRenderedComponent<Main> main, string text)
-        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
 
     /// <summary>
     /// Logs in (a new account, so its budgets are its own), searches the full vehicle and opens
@@ -22,14 +16,10 @@ public class PartsTests : IClassFixture<StandInApi>
     private async Task<(AppTestContext, IRenderedComponent<Main>)> OpenParts(string email = null)
     {
         var ctx = new AppTestContext(api);
-        var login = ctx.Services.GetService(typeof(BraroVo.Services.LoginService)) as BraroVo.Services.LoginService;
-        email ??= $"pecas{Guid.NewGuid():N}@teltezo.example";
-        Assert.True(await login.LoginWithUsernameGoogle(email, "Conta Peças", new BraroVo.Models.UserGoogle()));
-        api.Store.Find(email).Document = "529.982.247-25";
+        await ctx.LogInNewAccount(api, email);
         var main = ctx.Open("/");
-        main.WaitForElement("input.input-search", Wait).Change("ABC1D23");
-        ClickContaining(main, "Pesquisar Agora");
-        ClickContaining(main, "Pesquisa de peças");
+        main.Search("ABC1D23");
+        main.Click("Pesquisa de peças");
         main.WaitForAssertion(() => Assert.Contains("Freios", main.Markup), Wait);
         return (ctx, main);
     }
@@ -57,7 +47,7 @@ public class PartsTests : IClassFixture<StandInApi>
         main.WaitForAssertion(() => main.FindAll("img[src$='mercado-livre.png']")[0].ParentElement.Click(), Wait);
         main.WaitForAssertion(() => Assert.Contains("Filtro Óleo Gol 1.0 030115561AN Volkswagen", main.Markup), Wait);
         Assert.Contains("Peça Usada", main.Markup);
-        ClickContaining(main, "Ver mais");
+        main.Click("Ver mais");
         main.WaitForAssertion(() => Assert.Contains("Filtro De Óleo Original Volkswagen 030115561AN", main.Markup), Wait);
     }
 
@@ -73,7 +63,7 @@ public class PartsTests : IClassFixture<StandInApi>
         main.Find("input[placeholder='Pesquisar peça']").Change("pastilha");
         main.Find("input[placeholder='Pesquisar peça']").KeyUp("Enter");
         main.WaitForAssertion(() => Assert.Contains("PASTILHA DE FREIO DIANTEIRA", main.Markup), Wait);
-        ClickContaining(main, "PASTILHA DE FREIO DIANTEIRA");
+        main.Click("PASTILHA DE FREIO DIANTEIRA");
         main.WaitForAssertion(() => Assert.Contains("6RU698151", main.Markup), Wait);
         Assert.Contains("N1234", main.Markup);
     }
@@ -84,14 +74,14 @@ public class PartsTests : IClassFixture<StandInApi>
         var (ctx, main) = await OpenParts();
         using var _ = ctx;
         Browse(main, "2", "3");
-        Click(main, "Adicionar item", 0);
-        Click(main, "Adicionar item", 1);
+        main.ClickExact("Adicionar item", 0);
+        main.ClickExact("Adicionar item", 1);
         main.WaitForAssertion(() => Assert.Contains("Ver Lista (2)", main.Markup), Wait);
 
         var list = main.Find(".header-list-selecteds");
         Assert.Contains("6RU698151", list.TextContent);
         Assert.Contains("R$ 119,00", list.TextContent);
-        Click(main, "delete", 0);
+        main.ClickExact("delete", 0);
         main.WaitForAssertion(() => Assert.Contains("Ver Lista (1)", main.Markup), Wait);
         Assert.DoesNotContain("6RU698151", main.Find(".header-list-selecteds").TextContent);
         Assert.Contains("N1234", main.Find(".header-list-selecteds").TextContent);
@@ -105,8 +95,8 @@ public class PartsTests : IClassFixture<StandInApi>
         using (ctx)
         {
             Browse(main, "2", "3");
-            Click(main, "Adicionar item", 1);
-            Click(main, "Salvar");
+            main.ClickExact("Adicionar item", 1);
+            main.ClickExact("Salvar");
             main.WaitForAssertion(() => Assert.Contains("Lista salva.", main.Markup), Wait);
         }
         var revision = api.Store.Revisions.Last();
@@ -124,9 +114,9 @@ public class PartsTests : IClassFixture<StandInApi>
         var (ctx, main) = await OpenParts();
         using var _ = ctx;
         Browse(main, "2", "3");
-        Click(main, "Adicionar item", 1);
-        Click(main, "Ocultar preços");
-        Click(main, "Imprimir");
+        main.ClickExact("Adicionar item", 1);
+        main.ClickExact("Ocultar preços");
+        main.ClickExact("Imprimir");
 
         main.WaitForAssertion(() => Assert.EndsWith("/listadepecas/True/VOLKSWAGEN/back", ctx.Navigation.Uri), Wait);
         main.WaitForAssertion(() => Assert.Contains("Pastilha de freio N1234", main.Markup), Wait);

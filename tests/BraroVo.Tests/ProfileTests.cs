@@ -2,17 +2,14 @@ using Bunit;
 using BraroVo.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
+using static BraroVo.Tests.MainExtensions;
 
 namespace BraroVo.Tests;
 
 public class ProfileTests : IClassFixture<StandInApi>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
     private readonly StandInApi api;
     public ProfileTests(StandInApi api) => this.api = api;
-
-    private static void Click(IRenderedComponent<Main> main, string text)
-        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
 
     /// <summary>
     /// A new account made through registration's own endpoints, active and logged in.
@@ -39,12 +36,12 @@ public class ProfileTests : IClassFixture<StandInApi>
         using var _ = ctx;
         var main = ctx.Open("/editRegister");
         main.WaitForAssertion(() => Assert.Contains("Perfil Teste", main.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);
-        Click(main, "Editar");
+        main.Click("Editar");
         main.WaitForAssertion(() => main.Find("input[placeholder='Digite seu nome']").Change("Perfil Alterado"), Wait);
         main.Find("input[placeholder='Digite seu CEP']").Input("20040-020");
         main.WaitForAssertion(() => Assert.Equal("Avenida Rio Branco", main.Find("input[placeholder='Digite seu endereço']").GetAttribute("value")), Wait);
         main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
-        Click(main, "Salvar alterações");
+        main.Click("Salvar alterações");
 
         main.WaitForAssertion(() => Assert.Contains("Suas alterações foram salvas", main.Markup), Wait);
         var account = api.Store.Find(email);
@@ -61,10 +58,10 @@ public class ProfileTests : IClassFixture<StandInApi>
         var (ctx, email) = await NewAccount();
         using var _ = ctx;
         var main = ctx.Open("/editRegister");
-        Click(main, "Cancelar cadastro");
+        main.Click("Cancelar cadastro");
         main.WaitForAssertion(() => Assert.EndsWith("/exclusion", ctx.Navigation.Uri), Wait);
         main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
-        Click(main, "Solicitar cancelamento da conta");
+        main.Click("Solicitar cancelamento da conta");
 
         main.WaitForAssertion(() => Assert.Contains("Entrar com Google", main.Markup), Wait);
         Assert.False(api.Store.Find(email).Active);

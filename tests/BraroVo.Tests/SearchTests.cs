@@ -1,25 +1,13 @@
 using Bunit;
 using Xunit;
+using static BraroVo.Tests.MainExtensions;
 
 namespace BraroVo.Tests;
 
 public class SearchTests : IClassFixture<StandInApi>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
     private readonly StandInApi api;
     public SearchTests(StandInApi api) => this.api = api;
-
-    /// <summary>
-    /// Clicks the innermost clickable element with the text, once the page has settled.
-    /// </summary>
-    private static void Click(IRenderedComponent<Main> main, string text)
-        => main.WaitForAssertion(() => main.FindAll("*").Last(e => e.HasAttribute("blazor:onclick") && e.TextContent.Contains(text)).Click(), Wait);
-
-    private static void Search(IRenderedComponent<Main> main, string term)
-    {
-        main.WaitForElement("input.input-search", Wait).Change(term);
-        Click(main, "Pesquisar Agora");
-    }
 
     /// <summary>
     /// Home with the seeded account's session.
@@ -36,12 +24,12 @@ public class SearchTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await Home();
         using var _ = ctx;
-        Search(main, "ABC-1D23");
+        main.Search("ABC-1D23");
 
         main.WaitForAssertion(() => Assert.Contains("FICHA CADASTRAL", main.Markup), Wait);
         Assert.Contains("9BWAA05U0LP000001", main.Markup);
         Assert.Contains("AVISO DE RECALL (1)", main.Markup);
-        Click(main, "AVISO DE RECALL");
+        main.Click("AVISO DE RECALL");
         main.WaitForAssertion(() => Assert.Contains("Possível falha no airbag do motorista.", main.Markup), Wait);
     }
 
@@ -51,7 +39,7 @@ public class SearchTests : IClassFixture<StandInApi>
         var (ctx, main) = await Home();
         using var _ = ctx;
         main.WaitForElement("select", Wait).Change("chassi");
-        Search(main, "9BGKS48U0MG000003");
+        main.Search("9BGKS48U0MG000003");
 
         main.WaitForAssertion(() => Assert.Contains("FICHA CADASTRAL", main.Markup), Wait);
         Assert.Contains("CHEVROLET", main.Markup);
@@ -66,7 +54,7 @@ public class SearchTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await Home();
         using var _ = ctx;
-        Search(main, term);
+        main.Search(term);
 
         main.WaitForAssertion(() => Assert.Contains(warning, main.Markup), Wait);
         Assert.DoesNotContain("FICHA CADASTRAL", main.Markup);
@@ -77,17 +65,17 @@ public class SearchTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await Home();
         using var _ = ctx;
-        Search(main, "XYZ9876");
+        main.Search("XYZ9876");
 
         main.WaitForAssertion(() => Assert.Contains("Por favor, selecione a versão do seu veículo.", main.Markup), Wait);
-        Click(main, "/ TREKKING 1.3");
+        main.Click("/ TREKKING 1.3");
         main.WaitForAssertion(() => Assert.Contains("Troque a versão", main.Markup), Wait);
-        Click(main, "Tabela FIPE");
+        main.Click("Tabela FIPE");
         main.WaitForAssertion(() => Assert.Contains("Trekking 1.3 8V Flex", main.Markup), Wait);
 
-        Click(main, "Troque a versão");
+        main.Click("Troque a versão");
         main.WaitForAssertion(() => Assert.Contains("Por favor, selecione a versão do seu veículo.", main.Markup), Wait);
-        Click(main, "/ DRIVE 1.3");
+        main.Click("/ DRIVE 1.3");
         main.WaitForAssertion(() => Assert.Contains("Drive 1.3 8V Flex", main.Markup), Wait);
     }
 
@@ -96,28 +84,28 @@ public class SearchTests : IClassFixture<StandInApi>
     {
         var (ctx, main) = await Home();
         using var _ = ctx;
-        Search(main, "ABC1D23");
+        main.Search("ABC1D23");
         main.WaitForAssertion(() => Assert.Contains("Cesta Básica", main.Markup), Wait);
 
-        Click(main, "Ficha Técnica");
+        main.Click("Ficha Técnica");
         main.WaitForAssertion(() => Assert.Contains("Comprimento", main.Markup), Wait);
-        Click(main, "Filtrar especificação");
+        main.Click("Filtrar especificação");
         main.Find("input.input-compact").Input("porta");
         main.WaitForAssertion(() => Assert.DoesNotContain("Comprimento", main.Markup), Wait);
         Assert.Contains("Porta-malas", main.Markup);
 
-        Click(main, "Plano de Revisão");
+        main.Click("Plano de Revisão");
         main.WaitForAssertion(() => Assert.Contains("revision-plan-block-closed", main.Markup), Wait);
-        Click(main, "10.000Km");
+        main.Click("10.000Km");
         main.WaitForAssertion(() => Assert.Contains("Verificar freios", main.Markup), Wait);
         Assert.Contains("R$ 450,00", main.Markup);
 
-        Click(main, "Tabela FIPE");
+        main.Click("Tabela FIPE");
         main.WaitForAssertion(() => Assert.Contains("R$ 52.340,00", main.Markup), Wait);
         Assert.Contains("11/2026", main.Markup);
         main.WaitForAssertion(() => ctx.JSInterop.VerifyInvoke("jsWrapperFunctions.generateFipeChart"), Wait);
 
-        Click(main, "Cesta Básica");
+        main.Click("Cesta Básica");
         main.WaitForAssertion(() => Assert.Contains("030115561AN", main.Markup), Wait);
         Assert.Contains("BOSCH", main.Markup);
         Assert.Contains("R$ 119,00", main.Markup);
@@ -135,20 +123,20 @@ public class SearchTests : IClassFixture<StandInApi>
             account.Lookups.Add(new VehicleApi.Lookup(DateTime.Now, "", "ABC1D23"));
 
         var main = ctx.Open("/");
-        Search(main, "ABC1D23");
+        main.Search("ABC1D23");
         main.WaitForAssertion(() => Assert.Contains("Não autorizado.", main.Markup), Wait);
-        Click(main, "Completar cadastro");
+        main.Click("Completar cadastro");
         main.WaitForAssertion(() => Assert.EndsWith("/editRegister", ctx.Navigation.Uri), Wait);
 
         main.WaitForAssertion(() => Assert.Contains("Conta Sem Documento", main.Markup), Wait);
-        Click(main, "Editar");
+        main.Click("Editar");
         main.WaitForAssertion(() => main.Find("input.cpf").Change("529.982.247-25"), Wait);
         main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
-        Click(main, "Salvar alterações");
+        main.Click("Salvar alterações");
         main.WaitForAssertion(() => Assert.Equal("529.982.247-25", account.Document), Wait);
 
         ctx.Navigation.NavigateTo("/");
-        Search(main, "ABC1D23");
+        main.Search("ABC1D23");
         main.WaitForAssertion(() => Assert.Contains("FICHA CADASTRAL", main.Markup), Wait);
     }
 }

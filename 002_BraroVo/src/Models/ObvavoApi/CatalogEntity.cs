@@ -28,22 +28,10 @@ namespace BraroVo.Models.ObvavoApi
     /// </summary>
     [DataContract(Namespace = "")]
     [Serializable]
-    public class AftermarketPart
+    public class AftermarketPart : Part
     {
         [DataMember]
-        public int Id { get; set; }
-
-        [DataMember]
         public string Maker { get; set; }
-
-        [DataMember]
-        public string Description { get; set; }
-
-        [DataMember]
-        public string PartNumber { get; set; }
-
-        [DataMember]
-        public decimal Price { get; set; }
 
         [DataMember]
         public int Amount { get; set; }
