@@ -45,6 +45,19 @@ public class HelpDeskTests : IClassFixture<StandInApi>
         Assert.EndsWith("/helpdeskPrivacy", ctx.Navigation.Uri);
     }
 
+    [Fact]
+    public async Task HowItWorksCardShowsTheModelOfConsultation()
+    {
+        var ctx = new AppTestContext(api);
+        using var _ = ctx;
+        await ctx.LogIn();
+        var main = ctx.Open("/");
+        main.Click("Conheça nosso Modelo de Consulta");
+
+        main.WaitForAssertion(() => Assert.Contains("Além disso...", main.Markup), Wait);
+        Assert.EndsWith("/comofuncionaapp", ctx.Navigation.Uri);
+    }
+
     /// <summary>
     /// Fills the contact form, as registration's help link opens it, without a session.
     /// </summary>
