@@ -44,7 +44,7 @@ public static class Program
     /// <summary>
     /// What the client reads as "not found": a JSON null body.
     /// </summary>
-    static IResult NotFoundJson() => Results.Text("null", "application/json", statusCode: 404);
+    internal static IResult NotFoundJson() => Results.Text("null", "application/json", statusCode: 404);
 
     static void Print(string what, object value) => Console.WriteLine($"[stand-in] {what}: {JsonSerializer.Serialize(value, Json)}");
 
@@ -182,14 +182,12 @@ public static class Program
         app.MapGet("/api/v4/Equipments", (int fipeId) => Clone(store.ByFipe(fipeId)?["equipments"]) ?? new JsonArray());
         app.MapGet("/api/v4/basicPack/byVersionId", (int versionId) => Clone(store.Version(versionId)?["basicPack"]) ?? new JsonArray());
         app.MapGet("/api/v4/revisionPlan", (int versionId) => Clone(store.Version(versionId)?["revisionPlan"]) ?? new JsonArray());
-        app.MapGet("/api/v4/VehicleData", (int versionId) => Clone(store.Vehicles
-            .SelectMany(v => v["plateData"]["obvavoDataCollection"].AsArray())
+        app.MapGet("/api/v4/VehicleData", (int versionId) => Clone(store.VehicleVersions
             .FirstOrDefault(d => (int)d["versionId"] == versionId)));
 
         app.MapGet("/api/v4/HasAssociatedParts/genuine", (int versionid) =>
             store.Nicknames(store.Version(versionid)).Any(n => n["parts"].AsArray().Count > 0));
-        app.MapGet("/api/v4/HasAssociatedParts/aftermarket", (int fipeId) => store.Vehicles
-            .SelectMany(v => v["plateData"]["obvavoDataCollection"].AsArray())
+        app.MapGet("/api/v4/HasAssociatedParts/aftermarket", (int fipeId) => store.VehicleVersions
             .Where(d => (int?)d["fipeId"] == fipeId)
             .Any(d => store.Nicknames(store.Version((int)d["versionId"])).Any(n => n["aftermarketParts"].AsArray().Count > 0)));
 
@@ -408,6 +406,11 @@ public class Store
     public JsonNode ByPlate(string plate)
         => Vehicles.FirstOrDefault(v => string.Equals((string)v["plateData"]["plate"], plate?.Replace("-", ""), StringComparison.OrdinalIgnoreCase));
 
+    /// <summary>
+    /// Every version of every vehicle, as its plate data lists them.
+    /// </summary>
+    public IEnumerable<JsonNode> VehicleVersions => Vehicles.SelectMany(v => v["plateData"]["obvavoDataCollection"].AsArray());
+
     public JsonNode ByFipe(int fipeId)
         => Vehicles.FirstOrDefault(v => v["plateData"]["fipeDataCollection"].AsArray().Any(f => (int)f["fipeId"] == fipeId));
 
@@ -443,7 +446,7 @@ public class Store
                 searchParam.ToUpperInvariant()));
         }
         return plateData == null
-            ? Results.Text("null", "application/json", statusCode: 404)
+            ? Program.NotFoundJson()
             : Results.Text(plateData.ToJsonString(), "application/json");
     }
 
