@@ -38,15 +38,15 @@ public class ProfileTests : IClassFixture<StandInApi>
         main.WaitForAssertion(() => Assert.Contains("Perfil Teste", main.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);
         main.Click("Editar");
         main.WaitForAssertion(() => main.Find("input[placeholder='Digite seu nome']").Change("Perfil Alterado"), Wait);
-        main.Find("input[placeholder='Digite seu CEP']").Input("20040-020");
-        main.WaitForAssertion(() => Assert.Equal("Avenida Rio Branco", main.Find("input[placeholder='Digite seu endereço']").GetAttribute("value")), Wait);
+        main.Find("input[placeholder='Digite seu CEP']").Input("13012-100");
+        main.WaitForAssertion(() => Assert.Equal("Avenida Francisco Glicério", main.Find("input[placeholder='Digite seu endereço']").GetAttribute("value")), Wait);
         main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
         main.Click("Salvar alterações");
 
         main.WaitForAssertion(() => Assert.Contains("Suas alterações foram salvas", main.Markup), Wait);
         var account = api.Store.Find(email);
         Assert.Equal("Perfil Alterado", account.Name);
-        Assert.Equal(3304557, account.CityId);
+        Assert.Equal(3509502, account.CityId);
 
         var reopened = ctx.Open("/editRegister");
         reopened.WaitForAssertion(() => Assert.Equal("Perfil Alterado", reopened.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);

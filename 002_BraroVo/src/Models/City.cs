@@ -46,39 +46,19 @@ public partial class City
     public static Dictionary<int, City> AllCities { get; set; }
 
     /// <summary>
-    /// Fills AllCities, keyed by the IBGE municipality code, with the capital of each state.
+    /// Fills AllCities, keyed by the IBGE municipality code, with every Brazilian municipality
+    /// from the embedded cities.tsv (code, name, state code); the data has no population, so 0.
     /// </summary>
     private static void LoadDict()
     {
-        AllCities = new[]
+        using var stream = typeof(City).Assembly.GetManifestResourceStream("BraroVo.Models.cities.tsv");
+        using var reader = new StreamReader(stream);
+        AllCities = new Dictionary<int, City>();
+        while (reader.ReadLine() is { } line)
         {
-            new City(1200401, 364756, "Rio Branco", 12),
-            new City(2704302, 957916, "Maceió", 27),
-            new City(1600303, 442933, "Macapá", 16),
-            new City(1302603, 2063547, "Manaus", 13),
-            new City(2927408, 2417678, "Salvador", 29),
-            new City(2304400, 2428708, "Fortaleza", 23),
-            new City(5300108, 2817381, "Brasília", 53),
-            new City(3205309, 322869, "Vitória", 32),
-            new City(5208707, 1437237, "Goiânia", 52),
-            new City(2111300, 1037775, "São Luís", 21),
-            new City(5103403, 650877, "Cuiabá", 51),
-            new City(5002704, 898100, "Campo Grande", 50),
-            new City(3106200, 2315560, "Belo Horizonte", 31),
-            new City(1501402, 1303403, "Belém", 15),
-            new City(2507507, 833932, "João Pessoa", 25),
-            new City(4106902, 1773718, "Curitiba", 41),
-            new City(2611606, 1488920, "Recife", 26),
-            new City(2211001, 866300, "Teresina", 22),
-            new City(3304557, 6211223, "Rio de Janeiro", 33),
-            new City(2408102, 751300, "Natal", 24),
-            new City(4314902, 1332845, "Porto Alegre", 43),
-            new City(1100205, 460434, "Porto Velho", 11),
-            new City(1400100, 413486, "Boa Vista", 14),
-            new City(4205407, 537211, "Florianópolis", 42),
-            new City(3550308, 11451999, "São Paulo", 35),
-            new City(2800308, 602757, "Aracaju", 28),
-            new City(1721000, 302692, "Palmas", 17),
-        }.ToDictionary(x => x.LegalId);
+            var fields = line.Split('\t');
+            var city = new City(int.Parse(fields[0]), 0, fields[1], int.Parse(fields[2]));
+            AllCities.Add(city.LegalId, city);
+        }
     }
 }
