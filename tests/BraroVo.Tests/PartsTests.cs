@@ -39,14 +39,19 @@ public class PartsTests : IClassFixture<StandInApi>
         using var _ = ctx;
         Browse(main, "1", "1");
 
+        main.WaitForAssertion(() => Assert.Contains("W712", main.Markup), Wait);
         Assert.Contains("030115561AN", main.Markup);
         Assert.Contains("R$ 58,90", main.Markup);
-        Assert.Contains("W712", main.Markup);
         main.WaitForAssertion(() => Assert.Equal(2, main.FindAll("img[src$='mercado-livre.png']").Count), Wait);
 
+        // 2x R$ 16,00 for R$ 29,90 is not interest-free; 1x R$ 55,00 for R$ 55,00 is.
+        main.WaitForAssertion(() => main.FindAll("img[src$='mercado-livre.png']")[1].ParentElement.Click(), Wait);
+        main.WaitForAssertion(() => Assert.Contains("R$ 16,00", main.Find(".modal-infos").TextContent), Wait);
+        Assert.DoesNotContain("sem juros", main.Find(".modal-infos").TextContent);
         main.WaitForAssertion(() => main.FindAll("img[src$='mercado-livre.png']")[0].ParentElement.Click(), Wait);
         main.WaitForAssertion(() => Assert.Contains("Filtro Óleo Gol 1.0 030115561AN Volkswagen", main.Markup), Wait);
         Assert.Contains("Peça Usada", main.Markup);
+        Assert.Contains("R$ 55,00 sem juros", main.Find(".modal-infos").TextContent);
         main.Click("Ver mais");
         main.WaitForAssertion(() => Assert.Contains("Filtro De Óleo Original Volkswagen 030115561AN", main.Markup), Wait);
     }
@@ -76,6 +81,11 @@ public class PartsTests : IClassFixture<StandInApi>
         Browse(main, "2", "3");
         main.ClickExact("Adicionar item", 0);
         main.ClickExact("Adicionar item", 1);
+        main.WaitForAssertion(() => Assert.Contains("Ver Lista (2)", main.Markup), Wait);
+        // The same part chosen again, as a new object from the API, is listed once.
+        main.WaitForAssertion(() => main.FindAll("select")[1].Change("3"), Wait);
+        main.WaitForAssertion(() => Assert.Contains("Adicionar item", main.Markup), Wait);
+        main.ClickExact("Adicionar item", 0);
         main.WaitForAssertion(() => Assert.Contains("Ver Lista (2)", main.Markup), Wait);
 
         var list = main.Find(".header-list-selecteds");
@@ -124,5 +134,9 @@ public class PartsTests : IClassFixture<StandInApi>
         Assert.DoesNotContain("<th>Preço</th>", main.Markup);
         ctx.JSInterop.VerifyInvoke("jsWrapperFunctions.printAndBack");
         Assert.True(ctx.Storage.Items.ContainsKey("SearchResult"));
+
+        // With prices shown, the printed price is formatted as currency.
+        ctx.Navigation.NavigateTo("/listadepecas/False/VOLKSWAGEN/back");
+        main.WaitForAssertion(() => Assert.Contains("<td>R$ 119,00</td>", main.Markup), Wait);
     }
 }

@@ -66,7 +66,7 @@ public class RegistrationTests : IClassFixture<StandInApi>
         Assert.Equal("529.982.247-25", account.Document);
         Assert.Equal(3550308, account.CityId);
         for (var i = 0; i < 6; i++)
-            main.FindAll("input[maxlength='1']")[i].Change(account.Code[i].ToString());
+            main.WaitForAssertion(() => main.FindAll("input[maxlength='1']")[i].Change(account.Code[i].ToString()), Wait);
         Button(main, "Confirmar");
 
         main.WaitForAssertion(() => Assert.Contains("Entrar com Google", main.Markup), Wait);

@@ -77,6 +77,8 @@ public class SearchTests : IClassFixture<StandInApi>
         main.WaitForAssertion(() => Assert.Contains("Por favor, selecione a versão do seu veículo.", main.Markup), Wait);
         main.Click("/ DRIVE 1.3");
         main.WaitForAssertion(() => Assert.Contains("Drive 1.3 8V Flex", main.Markup), Wait);
+        // The chart is drawn again with Drive's history (last real value 68.900), not Trekking's.
+        main.WaitForAssertion(() => Assert.Equal(68900, ((int?[])ctx.JSInterop.Invocations["jsWrapperFunctions.generateFipeChart"].Last().Arguments[0]).Last()), Wait);
     }
 
     [Fact]

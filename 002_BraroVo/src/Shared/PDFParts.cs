@@ -146,9 +146,7 @@ namespace BraroVo.Shared
                         if (!RemovePrices)
                         {
                             builder.OpenElement(48, "td");
-                            // Prints the raw price value; getPrice, which would format it, is not
-                            // called here.
-                            builder.AddContent(49, item.Price);
+                            builder.AddContent(49, getPrice(item));
                             builder.CloseElement();
                         }
                         builder.CloseElement();

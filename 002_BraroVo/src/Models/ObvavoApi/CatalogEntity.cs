@@ -35,6 +35,14 @@ namespace BraroVo.Models.ObvavoApi
 
         [DataMember]
         public int Amount { get; set; }
+
+        /// <summary>
+        /// The same part is the same Id, Maker and PartNumber, so a list holds it once.
+        /// </summary>
+        public override bool Equals(object obj)
+            => obj is AftermarketPart other && Id == other.Id && Maker == other.Maker && PartNumber == other.PartNumber;
+
+        public override int GetHashCode() => HashCode.Combine(Id, Maker, PartNumber);
     }
 
     /// <summary>

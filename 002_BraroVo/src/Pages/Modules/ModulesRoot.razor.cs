@@ -69,6 +69,11 @@ public class ModulesRoot : ComponentBase
     private Dictionary<int, string> Versions { get; set; }
 
     /// <summary>
+    /// The version whose data has finished loading; the selected module is keyed by it.
+    /// </summary>
+    private int loadedVersionId;
+
+    /// <summary>
     /// Data requisição para pesquisa
     /// </summary>
     [CascadingParameter] public string searchTerm { get; set; }
@@ -78,6 +83,7 @@ public class ModulesRoot : ComponentBase
         // only after the reload has finished.
         await SearchStatus.ReloadVersion(versionId);
         SelectionVersionId = versionId;
+        loadedVersionId = versionId;
         StateHasChanged();
     }
 
@@ -483,6 +489,9 @@ public class ModulesRoot : ComponentBase
         if (moduleType != null)
         {
             builder.OpenComponent(sequence, moduleType);
+            // Keyed by the searched version once its data has loaded, so a version switch starts
+            // the module afresh with the new version's chart and revision plan.
+            builder.SetKey(loadedVersionId);
             builder.CloseComponent();
         }
     }

@@ -166,8 +166,8 @@ namespace BraroVo.Pages.Modules
         }
 
         /// <summary>
-        /// Returns "sem juros" when the instalment total, quantity times amount, is at least the
-        /// cash price plus 0.11; otherwise it returns an empty string.
+        /// Returns "sem juros" when the instalment total, quantity times amount, is at most the
+        /// cash price plus 0.11 (for rounding); otherwise it returns an empty string.
         /// </summary>
         private string GetInstalments(Models.Result result)
         {
@@ -176,7 +176,7 @@ namespace BraroVo.Pages.Modules
             var total = quantity * Convert.ToDecimal(amount);
             var priceCalc = result.Price + Convert.ToDecimal(0.11);
 
-            if (priceCalc <= total)
+            if (total <= priceCalc)
             {
                 return "sem juros";
             }
