@@ -139,6 +139,7 @@ public static class Program
     {
         app.MapGet("/api/teltezo/faq", () => store.Content["faq"]);
         app.MapGet("/api/teltezo/segment", () => store.Content["segments"]);
+        app.MapGet("/api/teltezo/updates", () => store.Content["updates"]);
         app.MapGet("/api/public/contract/terms", () => Results.Json(new { terms = (string)store.Content["terms"] }, Json));
         app.MapGet("/api/public/contract/privacy", () => Results.Json(new { privacy = (string)store.Content["privacy"] }, Json));
 

@@ -58,6 +58,20 @@ public class HelpDeskTests : IClassFixture<StandInApi>
         Assert.EndsWith("/comofuncionaapp", ctx.Navigation.Uri);
     }
 
+    [Fact]
+    public async Task NotificationsCardListsTheNotifications()
+    {
+        var ctx = new AppTestContext(api);
+        using var _ = ctx;
+        await ctx.LogIn();
+        var main = ctx.Open("/");
+        main.Click("Notificações e Atualizações");
+
+        main.WaitForAssertion(() => Assert.Contains("Histórico de preço FIPE", main.Markup), Wait);
+        Assert.Contains("Salve sua lista de peças e retome quando quiser.", main.Markup);
+        Assert.DoesNotContain("Sem notificações", main.Markup);
+    }
+
     /// <summary>
     /// Fills the contact form, as registration's help link opens it, without a session.
     /// </summary>

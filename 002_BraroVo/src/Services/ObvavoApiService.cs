@@ -890,6 +890,16 @@ namespace BraroVo.Services
             return titles;
         }   
 
+        public async Task<List<Update>> GetUpdates()
+        {
+            var response = await _httpClient.SendAsync(GetRequest("/api/teltezo/updates"));
+
+            var stringResponse = await response.Content.ReadAsStringAsync();
+            var updates = JsonSerializer.Deserialize<List<Update>>(stringResponse, _options);
+
+            return updates;
+        }
+
         public async Task<List<Segment>> GetSegments() 
         {
             var response = await _httpClient.SendAsync(GetRequest("/api/teltezo/segment"));

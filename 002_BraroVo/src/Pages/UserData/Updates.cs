@@ -14,7 +14,7 @@ using BraroVo.Models.ObvavoApi;
 namespace BraroVo.Pages.UserData
 {
     /// <summary>
-    /// Notifications page. Its items come only from the Update list, which starts empty.
+    /// Notifications page. Its items come from the Update list, loaded from the API.
     /// </summary>
     [Route("/updates")]
     public class Updates : ComponentBase
@@ -38,6 +38,18 @@ namespace BraroVo.Pages.UserData
         /// until items are assigned.
         /// </summary>
         private List<Update> Update = new();
+
+        /// <summary>
+        /// Loads the notifications; a failed call leaves the empty list.
+        /// </summary>
+        protected override async Task OnInitializedAsync()
+        {
+            try
+            {
+                Update = await api.GetUpdates();
+            }
+            catch (Exception) { }
+        }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
