@@ -65,7 +65,8 @@ window.jsWrapperFunctions = (function () {
         updateMasks: function () { setTimeout(updateMasksNoDelay, 100); },
         updateMasksNoDelay: updateMasksNoDelay,
         share: function (title, text) {
-            if (navigator.share) return navigator.share({ title: title, text: text });
+            // A closed share sheet rejects; that is no error for the app.
+            if (navigator.share) return navigator.share({ title: title, text: text }).catch(() => { });
             if (navigator.clipboard) return navigator.clipboard.writeText(text);
         },
         generateFipeChart: function (realValues, hasPrediction, predictedValues, categories, min) {
