@@ -1,6 +1,6 @@
 // Stand-in for the vehicle API server (https://vehicle-api.example/) and for the postal-code (CEP)
-// service (https://viacep.com.br/), which can't be reached here. It answers every path the app's
-// ObvavoApiService and CepApiService call. Answers are computed from the files in data/ and from
+// service (https://viacep.com.br/), which can't be reached here. It answers every path that the
+// app's screens call through ObvavoApiService and CepApiService. Answers are computed from the files in data/ and from
 // state kept in memory (accounts, sessions, look-ups, budgets, messages); nothing is canned.
 using System.Collections.Concurrent;
 using System.Net;

@@ -1,4 +1,6 @@
 using Bunit;
+using BraroVo.Models;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 using static BraroVo.Tests.MainExtensions;
 
@@ -54,6 +56,11 @@ public class FeedbackTests : IClassFixture<StandInApi>
         main.ClickExact("ENVIAR");
 
         main.WaitForAssertion(() => Assert.Contains("Avaliar agora", main.Markup), Wait);
+        var reviewed = false;
+        ctx.Services.GetRequiredService<ApplicationInfo>().ReviewApp = () => { reviewed = true; return Task.CompletedTask; };
+        main.ClickExact("Avaliar agora");
+        main.WaitForAssertion(() => Assert.True(reviewed), Wait);
+
         main.ClickExact("Agora não");
         main.WaitForAssertion(() => Assert.DoesNotContain("Avaliar agora", main.Markup), Wait);
     }

@@ -72,6 +72,19 @@ public class HelpDeskTests : IClassFixture<StandInApi>
         Assert.DoesNotContain("Sem notificações", main.Markup);
     }
 
+    [Fact]
+    public async Task ShareMenuHandsOnTheStoreLink()
+    {
+        var ctx = new AppTestContext(api);
+        using var _ = ctx;
+        await ctx.LogIn();
+        var main = ctx.Open("/");
+        main.Click("Compartilhar");
+
+        main.WaitForAssertion(() => Assert.Contains("https://store.example/store",
+            (string)ctx.JSInterop.VerifyInvoke("jsWrapperFunctions.share").Arguments[1]), Wait);
+    }
+
     /// <summary>
     /// Fills the contact form, as registration's help link opens it, without a session.
     /// </summary>

@@ -9,11 +9,13 @@ public class LoginTests : IClassFixture<StandInApi>
     public LoginTests(StandInApi api) => this.api = api;
 
     [Fact]
-    public void LogInWithEmailAndPasswordShowsHome()
+    public void TheStartWithoutASessionLandsOnTheLoginPageAndLogsIn()
     {
         using var ctx = new AppTestContext(api);
-        var main = ctx.Open("/login");
-        main.Find("input[type=email]").Change("cliente@teltezo.example");
+        var main = ctx.Open("/");
+        main.WaitForAssertion(() => Assert.Contains("Entrar com Google", main.Markup), TimeSpan.FromSeconds(5));
+        Assert.DoesNotContain("Pesquisar Agora", main.Markup);
+        main.WaitForAssertion(() => main.Find("input[type=email]").Change("cliente@teltezo.example"), TimeSpan.FromSeconds(5));
         main.Find("input[type=password]").Change("Senha123");
         main.FindAll("button").First(b => b.TextContent == "Entrar").Click();
 
@@ -28,7 +30,7 @@ public class LoginTests : IClassFixture<StandInApi>
     {
         using var ctx = new AppTestContext(api);
         var main = ctx.Open("/login");
-        main.Find("input[type=email]").Change(email);
+        main.WaitForAssertion(() => main.Find("input[type=email]").Change(email), TimeSpan.FromSeconds(5));
         main.Find("input[type=password]").Change(password);
         main.FindAll("button").First(b => b.TextContent == "Entrar").Click();
 

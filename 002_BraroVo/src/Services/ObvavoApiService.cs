@@ -48,7 +48,8 @@ namespace BraroVo.Services
             // options instance once it has been used for serialization.
             _options.Converters.Add(new TimeSpanConverter());
 
-            // Both clients are created per service instance with fixed base addresses, so relative
+            // Both clients are created per service instance: the API's base address comes from the
+            // constructor (the vehicle API by default), the storage client's is fixed; relative
             // paths in the methods resolve against these hosts.
             _httpClient = new HttpClient
             {

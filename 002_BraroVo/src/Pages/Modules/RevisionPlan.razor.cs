@@ -217,7 +217,7 @@ namespace BraroVo.Pages.Modules
                 return;
             } // is web page
 
-            // Platforms other than Desktop and Mobile render nothing at all.
+            // Platforms other than Web and Mobile render nothing at all.
             if (themeState.Platform == Platform.Mobile)
             {
                 // On mobile the list is wrapped in BodyModules, which receives the icon name, the

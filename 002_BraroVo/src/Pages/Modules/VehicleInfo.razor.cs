@@ -37,7 +37,7 @@ public class VehicleInfo : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        // Any platform other than Desktop or Mobile renders nothing.
+        // Any platform other than Web or Mobile renders nothing.
         if (themeState.Platform == Platform.Web)
         {
             builder.OpenRegion(0);

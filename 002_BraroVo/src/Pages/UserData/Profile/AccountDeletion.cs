@@ -38,7 +38,7 @@ namespace BraroVo.Pages.UserData.Profile
         private bool acceptTerms = false;
 
         /// <summary>
-        /// Only Desktop and Mobile produce output. Any other platform value renders nothing.
+        /// Only Web and Mobile produce output. Any other platform value renders nothing.
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
