@@ -17,6 +17,7 @@ using BraroVo.Helper;
 using Plugin.Firebase.Crashlytics;
 using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components.WebView;
+using Microsoft.Maui.LifecycleEvents;
 
 using Microsoft.AspNetCore.Components;
 using Blazored.LocalStorage;
