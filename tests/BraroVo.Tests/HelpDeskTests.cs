@@ -9,17 +9,20 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     private readonly StandInApi api;
     public HelpDeskTests(StandInApi api) => this.api = api;
 
-    private async Task<(AppTestContext, IRenderedComponent<Main>)> HelpDesk()
+    /// <summary>
+    /// Logs the seeded account in and opens the address.
+    /// </summary>
+    private async Task<(AppTestContext, IRenderedComponent<Main>)> LoggedIn(string uri)
     {
         var ctx = new AppTestContext(api);
         await ctx.LogIn();
-        return (ctx, ctx.Open("/helpdesk"));
+        return (ctx, ctx.Open(uri));
     }
 
     [Fact]
     public async Task FaqTitlesOpenTheirAnswers()
     {
-        var (ctx, main) = await HelpDesk();
+        var (ctx, main) = await LoggedIn("/helpdesk");
         using var _ = ctx;
         main.Click("PERGUNTAS FREQUENTES");
         main.WaitForAssertion(() => Assert.Contains("Como consultar um veículo?", main.Markup), Wait);
@@ -33,7 +36,7 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     [Fact]
     public async Task TermsAndPrivacyShowTheirTexts()
     {
-        var (ctx, main) = await HelpDesk();
+        var (ctx, main) = await LoggedIn("/helpdesk");
         using var _ = ctx;
         main.Click("TERMOS E CONDIÇÕES");
         main.WaitForAssertion(() => Assert.Contains("Ao usar o aplicativo você aceita estes termos.", main.Markup), Wait);
@@ -48,10 +51,8 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     [Fact]
     public async Task HowItWorksCardShowsTheModelOfConsultation()
     {
-        var ctx = new AppTestContext(api);
+        var (ctx, main) = await LoggedIn("/");
         using var _ = ctx;
-        await ctx.LogIn();
-        var main = ctx.Open("/");
         main.Click("Conheça nosso Modelo de Consulta");
 
         main.WaitForAssertion(() => Assert.Contains("Além disso...", main.Markup), Wait);
@@ -61,10 +62,8 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     [Fact]
     public async Task NotificationsCardListsTheNotifications()
     {
-        var ctx = new AppTestContext(api);
+        var (ctx, main) = await LoggedIn("/");
         using var _ = ctx;
-        await ctx.LogIn();
-        var main = ctx.Open("/");
         main.Click("Notificações e Atualizações");
 
         main.WaitForAssertion(() => Assert.Contains("Histórico de preço FIPE", main.Markup), Wait);
@@ -75,10 +74,8 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     [Fact]
     public async Task ShareMenuHandsOnTheStoreLink()
     {
-        var ctx = new AppTestContext(api);
+        var (ctx, main) = await LoggedIn("/");
         using var _ = ctx;
-        await ctx.LogIn();
-        var main = ctx.Open("/");
         main.Click("Compartilhar");
 
         main.WaitForAssertion(() => Assert.Contains("https://store.example/store",
