@@ -52,11 +52,13 @@ public static class Program
     {
         app.MapGet("/api/v4/validatetoken", (string key) => Text(store.AccountOf(key)?.Email ?? ""));
 
-        app.MapGet("/api/v4/GetUserToken", (string username, string password) =>
+        app.MapPost("/api/v4/GetUserToken", async (HttpRequest request) =>
         {
-            // The app form-encodes the password before the query escaping, so it is decoded once more.
-            var account = store.Find(username);
-            if (account == null || !account.Active || account.Password != WebUtility.UrlDecode(password))
+            // The credentials come form-encoded in the body; the app form-encodes the password once
+            // before that, so it is decoded once more.
+            var form = await request.ReadFormAsync();
+            var account = store.Find(form["username"]);
+            if (account == null || !account.Active || account.Password != WebUtility.UrlDecode(form["password"]))
                 return Text("");
             return Text(store.NewToken(account));
         });

@@ -33,18 +33,22 @@ public class HelpDeskTests : IClassFixture<StandInApi>
         Assert.Contains("Abra Meu Cadastro", main.Find(".faq-block.open").TextContent);
     }
 
+    private static string PageText(IRenderedComponent<Main> main) => main.Find("div[style='margin-bottom: 240px;'] > p").TextContent;
+
     [Fact]
     public async Task TermsAndPrivacyShowTheirTexts()
     {
         var (ctx, main) = await LoggedIn("/helpdesk");
         using var _ = ctx;
         main.Click("TERMOS E CONDIÇÕES");
-        main.WaitForAssertion(() => Assert.Contains("Ao usar o aplicativo você aceita estes termos.", main.Markup), Wait);
+        // Read as JSON: the quotation marks show as such, not as escapes (the page's text, not the
+        // hidden dialog's).
+        main.WaitForAssertion(() => Assert.Contains("Ao tocar em \"Aceito\", você aceita estes termos.", PageText(main)), Wait);
         Assert.EndsWith("/helpdeskinternalLicence", ctx.Navigation.Uri);
 
         ctx.Navigation.NavigateTo("/helpdesk");
         main.Click("POLÍTICA DE PRIVACIDADE");
-        main.WaitForAssertion(() => Assert.Contains("Seus dados são usados apenas para prestar o serviço.", main.Markup), Wait);
+        main.WaitForAssertion(() => Assert.Contains("Seus dados são usados apenas para prestar o \"serviço\".", PageText(main)), Wait);
         Assert.EndsWith("/helpdeskPrivacy", ctx.Navigation.Uri);
     }
 
@@ -83,7 +87,7 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     }
 
     /// <summary>
-    /// Fills the contact form, as registration's help link opens it, without a session.
+    /// Fills the contact form, as registration's help link opens it.
     /// </summary>
     private IRenderedComponent<Main> FillContact(AppTestContext ctx, string email)
     {
@@ -93,7 +97,6 @@ public class HelpDeskTests : IClassFixture<StandInApi>
         main.Find("input[placeholder='Digite aqui o assunto de sua solicitação']").Change("Dúvida");
         main.Find("textarea").Change("Como consulto pelo chassi?");
         main.Find("input.input-checkbox").Change(true);
-        main.Click("Enviar");
         return main;
     }
 
@@ -102,6 +105,7 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     {
         using var ctx = new AppTestContext(api);
         var main = FillContact(ctx, "maria.contato@teltezo.example");
+        main.Click("Enviar");
 
         main.WaitForAssertion(() => Assert.Contains("Em breve, você receberá retorno", main.Markup), Wait);
         Assert.Contains(api.Store.Messages, m => m.Kind == "contato" && (string)m.Body["Email"] == "maria.contato@teltezo.example"
@@ -113,8 +117,23 @@ public class HelpDeskTests : IClassFixture<StandInApi>
     {
         using var ctx = new AppTestContext(api);
         var main = FillContact(ctx, "maria-sem-arroba");
+        main.Click("Enviar");
 
         main.WaitForAssertion(() => Assert.Contains("Todos os campos são obrigatórios!", main.Markup), Wait);
         Assert.DoesNotContain(api.Store.Messages, m => m.Kind == "contato" && (string)m.Body["Email"] == "maria-sem-arroba");
+    }
+
+    [Fact]
+    public async Task ContactThatCannotReachTheServerSaysSo()
+    {
+        var server = new StandInApi();
+        await server.InitializeAsync();
+        using var ctx = new AppTestContext(server);
+        await ctx.LogIn();
+        var main = FillContact(ctx, "maria.contato@teltezo.example");
+        await server.DisposeAsync();
+        main.Click("Enviar");
+
+        main.WaitForAssertion(() => Assert.Contains("Ocorreu um erro. Confira todos os campos e tente novamente.", main.Markup), Wait);
     }
 }

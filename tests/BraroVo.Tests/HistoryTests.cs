@@ -68,7 +68,7 @@ public class HistoryTests : IClassFixture<StandInApi>
         var service = ctx.Services.GetRequiredService<ObvavoApiService>();
         var budget = await service.InsertBudget(new Budget { Plate = "ABC1D23", Year = 2020, VersionId = 1001, Number = "0001" });
         var revision = await service.GetLastRevisionOpen(budget.Id);
-        revision.RevisionParts.Add(new RevisionPart { PartId = 204, Description = "Pastilha de freio N1234", PartNumber = "N1234", OriginalMaker = "BOSCH", OriginalPrice = 119 });
+        revision.RevisionParts.Add(new RevisionPart { PartId = 103, Description = "Pastilha de freio N1234", PartNumber = "N1234", OriginalMaker = "BOSCH", OriginalPrice = 119 });
         await service.UpdateRevision(revision);
 
         main.Click("Início");

@@ -91,10 +91,11 @@ public class PartsTests : IClassFixture<StandInApi>
         var list = main.Find(".header-list-selecteds");
         Assert.Contains("6RU698151", list.TextContent);
         Assert.Contains("R$ 119,00", list.TextContent);
-        main.ClickExact("delete", 0);
+        // The aftermarket N1234 has the genuine part's Id: only the one clicked goes.
+        main.ClickExact("delete", 1);
         main.WaitForAssertion(() => Assert.Contains("Ver Lista (1)", main.Markup), Wait);
-        Assert.DoesNotContain("6RU698151", main.Find(".header-list-selecteds").TextContent);
-        Assert.Contains("N1234", main.Find(".header-list-selecteds").TextContent);
+        Assert.DoesNotContain("N1234", main.Find(".header-list-selecteds").TextContent);
+        Assert.Contains("6RU698151", main.Find(".header-list-selecteds").TextContent);
     }
 
     [Fact]

@@ -14,8 +14,9 @@ public class ProfileTests : IClassFixture<StandInApi>
     /// <summary>
     /// A new account made through registration's own endpoints, active and logged in.
     /// </summary>
-    private async Task<(AppTestContext, string)> NewAccount()
+    private async Task<(AppTestContext, string)> NewAccount(StandInApi api = null)
     {
+        api ??= this.api;
         var ctx = new AppTestContext(api);
         var email = $"perfil{Guid.NewGuid():N}@teltezo.example";
         var service = ctx.Services.GetRequiredService<ObvavoApiService>();
@@ -52,6 +53,43 @@ public class ProfileTests : IClassFixture<StandInApi>
         reopened.WaitForAssertion(() => Assert.Equal("Perfil Alterado", reopened.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);
     }
 
+    /// <summary>
+    /// Ends the account's sessions on the server, as when the server no longer knows the token.
+    /// </summary>
+    private static void DropSessions(StandInApi api, string email)
+    {
+        foreach (var session in api.Store.Sessions.Where(s => s.Value.Email == email))
+            api.Store.Sessions.TryRemove(session.Key, out _);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task AFailedSaveSaysSoAndKeepsWhatWasTyped(bool serverGone)
+    {
+        var server = new StandInApi();
+        await server.InitializeAsync();
+        var (ctx, email) = await NewAccount(server);
+        using var _ = ctx;
+        var main = ctx.Open("/editRegister");
+        main.WaitForAssertion(() => Assert.Contains("Perfil Teste", main.Find("input[placeholder='Digite seu nome']").GetAttribute("value")), Wait);
+        main.Click("Editar");
+        main.WaitForAssertion(() => main.Find("input[placeholder='Digite seu nome']").Change("Perfil Alterado"), Wait);
+        main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
+        if (serverGone)
+            await server.DisposeAsync();
+        else
+            DropSessions(server, email);
+        var hidden = ctx.JSInterop.Invocations["jsWrapperFunctions.hideLoading"].Count;
+        main.Click("Salvar alterações");
+
+        main.WaitForAssertion(() => Assert.Contains("Ocorreu um erro.", main.Markup), Wait);
+        Assert.Equal("Perfil Alterado", main.Find("input[placeholder='Digite seu nome']").GetAttribute("value"));
+        Assert.True(ctx.JSInterop.Invocations["jsWrapperFunctions.hideLoading"].Count > hidden);
+        if (!serverGone)
+            await server.DisposeAsync();
+    }
+
     [Fact]
     public async Task DeletionDeactivatesTheAccountAndLogsOff()
     {
@@ -67,5 +105,20 @@ public class ProfileTests : IClassFixture<StandInApi>
         Assert.False(api.Store.Find(email).Active);
         Assert.False(ctx.Storage.Items.ContainsKey("token"));
         Assert.False(await ctx.Services.GetRequiredService<LoginService>().LoginWithUsername(email, "Senha123"));
+    }
+
+    [Fact]
+    public async Task ARefusedDeletionSaysSoAndKeepsTheSession()
+    {
+        var (ctx, email) = await NewAccount();
+        using var _ = ctx;
+        var main = ctx.Open("/exclusion");
+        main.WaitForAssertion(() => main.Find("input.input-checkbox").Change(true), Wait);
+        DropSessions(api, email);
+        main.Click("Solicitar cancelamento da conta");
+
+        main.WaitForAssertion(() => Assert.Contains("Ocorreu um erro.", main.Markup), Wait);
+        Assert.True(api.Store.Find(email).Active);
+        Assert.True(ctx.Storage.Items.ContainsKey("token"));
     }
 }

@@ -21,12 +21,12 @@ public class RegistrationTests : IClassFixture<StandInApi>
     private static void Button(IRenderedComponent<Main> main, string text) => main.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
 
     /// <summary>
-    /// Fills the first step as a user would and goes on to the second.
+    /// Fills the first step as a user would and presses Avançar.
     /// </summary>
-    private static void FillStepOne(IRenderedComponent<Main> main)
+    private static void FillStepOne(IRenderedComponent<Main> main, string document = "529.982.247-25")
     {
         main.WaitForElement("input.cpf", Wait);
-        Type(main.Find("input.cpf"), "529.982.247-25");
+        Type(main.Find("input.cpf"), document);
         Type(Input(main, "Digite seu Nome Completo*"), "Maria Teste");
         main.WaitForAssertion(() => Assert.Contains("Oficina mecânica", main.Find("select").TextContent), Wait);
         main.Find("select").Change("1");
@@ -35,11 +35,11 @@ public class RegistrationTests : IClassFixture<StandInApi>
         main.WaitForAssertion(() => Assert.Equal("Avenida Paulista", Input(main, "Endereço").GetAttribute("value")), Wait);
         Type(Input(main, "N°"), "12");
         Button(main, "Avançar");
-        main.WaitForElement("input[placeholder='Digite seu email']", Wait);
     }
 
     private static void FillStepTwo(IRenderedComponent<Main> main, string email)
     {
+        main.WaitForElement("input[placeholder='Digite seu email']", Wait);
         Input(main, "Digite seu email").Change(email);
         Input(main, "Digite novamente seu email").Change(email);
         Input(main, "Senha").Change("Senha456");
@@ -92,6 +92,13 @@ public class RegistrationTests : IClassFixture<StandInApi>
         Button(main, "Avançar");
         main.WaitForAssertion(() => Assert.Contains("Todos os campos devem ser preenchidos para continuar.", main.Markup), Wait);
         Assert.EndsWith("/create", ctx.Navigation.Uri);
+
+        // Every other field right: the wrong check digits alone keep the step.
+        using var ctx2 = new AppTestContext(api);
+        var main2 = ctx2.Open("/create");
+        FillStepOne(main2, "529.982.247-24");
+        main2.WaitForAssertion(() => Assert.Contains("Todos os campos devem ser preenchidos para continuar.", main2.Markup), Wait);
+        Assert.EndsWith("/create", ctx2.Navigation.Uri);
     }
 
     [Fact]

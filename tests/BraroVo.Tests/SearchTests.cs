@@ -46,6 +46,23 @@ public class SearchTests : IClassFixture<StandInApi>
         Assert.Contains("DEF****", main.Markup);
     }
 
+    [Fact]
+    public async Task AnUnplatedNewVehicleShowsItsPageAndAnEmptyPriceHistory()
+    {
+        var (ctx, main) = await Home();
+        using var _ = ctx;
+        main.WaitForElement("select", Wait).Change("chassi");
+        main.Search("9BWBJ6BF0T4000004");
+
+        main.WaitForAssertion(() => Assert.Contains("FICHA CADASTRAL", main.Markup), Wait);
+        Assert.Contains("T-CROSS", main.Markup);
+        // Its only price is a prediction, so the table lists no month and the chart is empty.
+        main.Click("Tabela FIPE");
+        main.WaitForAssertion(() => Assert.Contains("R$ 149.900,00", main.Markup), Wait);
+        main.WaitForAssertion(() => Assert.Empty((int?[])ctx.JSInterop.VerifyInvoke("jsWrapperFunctions.generateFipeChart").Arguments[0]), Wait);
+        Assert.DoesNotContain("12/2026", main.Markup);
+    }
+
     [Theory]
     [InlineData("", "é necessario inserir a placa ou chassi")]
     [InlineData("AB-12CD3", "Placa inválida.")]
@@ -101,6 +118,9 @@ public class SearchTests : IClassFixture<StandInApi>
         main.Click("10.000Km");
         main.WaitForAssertion(() => Assert.Contains("Verificar freios", main.Markup), Wait);
         Assert.Contains("R$ 450,00", main.Markup);
+        // 2 x R$ 360,00 makes the R$ 720,00 exactly: interest-free.
+        main.Click("20.000Km");
+        main.WaitForAssertion(() => Assert.Contains("ou R$ 360,00 em 2 vezes sem juros", main.Markup), Wait);
 
         main.Click("Tabela FIPE");
         main.WaitForAssertion(() => Assert.Contains("R$ 52.340,00", main.Markup), Wait);

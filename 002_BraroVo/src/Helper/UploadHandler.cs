@@ -41,7 +41,10 @@ public class UploadHandler
     {
         lock (_chunckLock)
         {
+            // A new upload starts its own count and list, so completion reports only its files.
             TotalFiles = fileCount;
+            CurrentFile = 0;
+            UploadedFilesList = new();
             // With zero files no chunk calls are expected, so this event is the only completion
             // signal.
             if (fileCount == 0)
@@ -82,10 +85,11 @@ public class UploadHandler
             FileUploaded?.Invoke(TotalFiles, CurrentFile, file);
             UploadedFilesList.Add(file);
 
-            // CurrentFile is never advanced here. Completion is reported when TotalFiles equals
-            // CurrentFile + 1, so with CurrentFile 0 it fires for one-file uploads.
+            // Completion is reported with the last file, when TotalFiles equals CurrentFile + 1;
+            // then CurrentFile moves on to the next file's index.
             if (TotalFiles == CurrentFile + 1)
                 AllFilesUploaded?.Invoke(UploadedFilesList);
+            CurrentFile++;
         }
 
         _fileSemaphore.Release();

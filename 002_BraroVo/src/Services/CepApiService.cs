@@ -27,8 +27,9 @@ namespace BraroVo.Services
             // it is placed in the request path.
             cep = cep.Replace(".", "").Replace("-", "");
             var response = await _httpClient.GetAsync($"/ws/{cep}/json/");
-            // The status code is never checked, so an error response body is still handed to the
-            // deserializer.
+            // An error status (a malformed code) answers with a page, not JSON: no address.
+            if (!response.IsSuccessStatusCode)
+                return null;
             string responseContent = await response.Content.ReadAsStringAsync();
             return JsonSerializer.Deserialize<AddressResult>(responseContent, _options);
         }

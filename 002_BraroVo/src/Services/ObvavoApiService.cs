@@ -158,7 +158,7 @@ namespace BraroVo.Services
         {
             var client = _httpClient;
 
-            var content = search;
+            var content = Uri.EscapeDataString(search);
 
             var request = GetRequest($"api/v4/mercadolivre?search={content}&key={await GetToken()}", HttpMethod.Get);
 
@@ -187,11 +187,12 @@ namespace BraroVo.Services
         public async Task<string> GetUserToken(string username, string password)
         {
             var client = _httpClient;
-            // Both values are escaped so that characters like & or = in a password can't break the
-            // query.
-            var content = $"?username={Uri.EscapeDataString(username)}&password={Uri.EscapeDataString(password)}";
+            // The credentials travel form-encoded in the body, so the password stays out of the
+            // address and of the logs that keep it.
+            var content = new FormUrlEncodedContent(new Dictionary<string, string> { ["username"] = username, ["password"] = password });
 
-            var request = GetRequest($"api/v4/GetUserToken{content}", HttpMethod.Get);
+            var request = GetRequest("api/v4/GetUserToken", HttpMethod.Post);
+            request.Content = content;
 
             var response = await client.SendAsync(request);
 
@@ -622,11 +623,12 @@ namespace BraroVo.Services
             return updateRevision;
         }
 
-        public async Task EditUser(TrialClient user)
+        public async Task<bool> EditUser(TrialClient user)
         {
             var json = JsonSerializer.Serialize(user);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
-            await _httpClient.PutAsync($"api/teltezo/edituser?key={await GetToken()}", content);
+            var response = await _httpClient.PutAsync($"api/teltezo/edituser?key={await GetToken()}", content);
+            return response.IsSuccessStatusCode;
         }
 
 

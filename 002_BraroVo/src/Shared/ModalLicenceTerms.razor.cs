@@ -110,9 +110,9 @@ namespace BraroVo.Shared
 
         private async Task GetTerm() {
             temp =await obvavoService.GetLicenceTerm();
-            // Works on the raw JSON text: literal backslash-n pairs become breaks and the wrapper
-            // is stripped, e.g. {"terms":"A\n\nB"} becomes A<br/> <br/>B.
-            licenceTerm = temp.Replace("\\n\\n", "<br/> <br/>").Replace("{\"terms\":\"", "").Replace("\"}","");
+            // The JSON reply is read as JSON, so its escapes come out as the characters they stand
+            // for; blank lines become breaks, e.g. {"terms":"A\n\nB"} becomes A<br/> <br/>B.
+            licenceTerm = System.Text.Json.JsonDocument.Parse(temp).RootElement.GetProperty("terms").GetString().Replace("\n\n", "<br/> <br/>");
         }
 
 

@@ -18,7 +18,7 @@ namespace BraroVo.Shared
         protected override async Task OnInitializedAsync()
         {
             var temp = await obvavoService.GetPrivacy();
-            privacy = temp.Replace("\\n\\n", "<br/> <br/>").Replace("{\"privacy\":\"", "").Replace("\"}", "");
+            privacy = System.Text.Json.JsonDocument.Parse(temp).RootElement.GetProperty("privacy").GetString().Replace("\n\n", "<br/> <br/>");
         }
 
         /// <summary>

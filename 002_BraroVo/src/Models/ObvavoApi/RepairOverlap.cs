@@ -5,7 +5,8 @@ namespace BraroVo.Models.ObvavoApi
 {
     /// <summary>
     /// Repair times by damage size. Only MediumLowTime is stored; every other time is derived from
-    /// it.
+    /// it. The derived times have empty setters, since the data contract serializer needs a setter
+    /// on every member it writes.
     /// </summary>
     [Serializable]
     [DataContract(Namespace = "")]
@@ -22,29 +23,29 @@ namespace BraroVo.Models.ObvavoApi
         /// and 12.8.
         /// </summary>
         [DataMember]
-        public decimal MediumMediumTime => MediumLowTime + ((MediumLowTime / 100) * 22);
+        public decimal MediumMediumTime { get => MediumLowTime + ((MediumLowTime / 100) * 22); private set { } }
         [DataMember]
-        public decimal MediumHighTime => MediumLowTime + ((MediumLowTime / 100) * 28);
+        public decimal MediumHighTime { get => MediumLowTime + ((MediumLowTime / 100) * 28); private set { } }
         /// <summary>
         /// Small damage takes half the medium time. Example: medium 10 gives small low 5, then 6.1
         /// and 6.4.
         /// </summary>
         [DataMember]
-        public decimal SmallLowTime => MediumLowTime / 2;
+        public decimal SmallLowTime { get => MediumLowTime / 2; private set { } }
         [DataMember]
-        public decimal SmallMediumTime => SmallLowTime + ((SmallLowTime / 100) * 22);
+        public decimal SmallMediumTime { get => SmallLowTime + ((SmallLowTime / 100) * 22); private set { } }
         [DataMember]
-        public decimal SmallHighTime => SmallLowTime + ((SmallLowTime / 100) * 28);
+        public decimal SmallHighTime { get => SmallLowTime + ((SmallLowTime / 100) * 28); private set { } }
         /// <summary>
         /// Big damage adds 86% to the medium low time. Example: 10 gives 18.6, then 22.692 and
         /// 23.808.
         /// </summary>
         [DataMember]
-        public decimal BigLowTime => MediumLowTime + ((MediumLowTime / 100) * 86);
+        public decimal BigLowTime { get => MediumLowTime + ((MediumLowTime / 100) * 86); private set { } }
         [DataMember]
-        public decimal BigMediumTime => BigLowTime + ((BigLowTime / 100) * 22);
+        public decimal BigMediumTime { get => BigLowTime + ((BigLowTime / 100) * 22); private set { } }
         [DataMember]
-        public decimal BigHighTime => BigLowTime + ((BigLowTime / 100) * 28);
+        public decimal BigHighTime { get => BigLowTime + ((BigLowTime / 100) * 28); private set { } }
         [DataMember]
         public decimal PaintingTime { get; set; }
     }

@@ -13,7 +13,9 @@ namespace BraroVo.Models.ObvavoApi
     [XmlRoot("SearchResult")]
     public class SearchResult
     {
+        [DataMember]
         public PlatesWithSpecs FoundPlates { get; set; }
+        [DataMember]
         public List<string> NotFountPlates { get; set; }
     }
 }

@@ -189,9 +189,9 @@ public class Fipe : ComponentBase
 
             var categories = history.Select(_ => $"{_.MonthUpdate:D2}/{_.YearUpdate}");
             // Sets the chart's lower bound 100 below the lowest price, for example 45,320 becomes
-            // 45,220. Min throws if the filtered history is empty. The cast further down truncates
-            // fractional values.
-            var minValue = history.Min(_ => _.Value) - 100;
+            // 45,220; an empty history (no prices yet, or predictions only) draws an empty chart
+            // from 0. The cast further down truncates fractional values.
+            var minValue = history.Length > 0 ? history.Min(_ => _.Value) - 100 : 0;
 
             rendered = true;
             await js.GenerateFipeChart(history.Select(x => ((int?)x.Value)).ToArray(), false,

@@ -97,9 +97,11 @@ public class ModulesRoot : ComponentBase
             // The loading overlay is hidden only once the page has first been drawn.
             await js.HideLoading();
 
-            //Lista de versões
-            Versions = searchResult.DenatranData.ObvavoDataCollection.ToDictionary(x => x.VersionId,
+            //Lista de versões; without registration data there is none. The page is drawn again
+            //so the version label and the change-version button appear.
+            Versions = searchResult.DenatranData?.ObvavoDataCollection.ToDictionary(x => x.VersionId,
                 x => yearRangeRemover.Replace(x.ModelDescription, "") + " / " + x.VersionDescription);
+            StateHasChanged();
         }
     }
 
@@ -293,8 +295,8 @@ public class ModulesRoot : ComponentBase
         builder.AddAttribute(5, CssScope);
         AddMakerLogo(builder, 6, "summary-logo-mobile", null, null);
         // Keeps the first 3 characters and pads with '*' to the plate's length, e.g. "ABC1234"
-        // becomes "ABC****". A plate shorter than 3 characters makes Substring throw.
-        var maskedPlate = searchResult.DenatranData.Plate.Substring(0, 3)
+        // becomes "ABC****". A shorter plate, or none (an unplated vehicle), is kept as it is.
+        var maskedPlate = searchResult.DenatranData.Plate.Substring(0, Math.Min(3, searchResult.DenatranData.Plate.Length))
             .PadRight(searchResult.DenatranData.Plate.Length, '*');
         builder.OpenElement(7, "div");
         builder.AddAttribute(8, "style", "width: 50%;");

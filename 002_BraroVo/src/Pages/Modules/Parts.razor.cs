@@ -100,7 +100,7 @@ namespace BraroVo.Pages.Modules
         /// </summary>
         public void Dispose()
         {
-            stopSearch = true;
+            stopSearch.Cancel();
         }
 
         /// <summary>
@@ -244,11 +244,11 @@ namespace BraroVo.Pages.Modules
 
         bool selectedGroup;
         /// <summary>
-        /// A cancel flag shared by every search entry point. Each new search sets it to true.
-        /// HandleParts sets it back to false only after its list is shown, then polls it while
-        /// fetching marketplace offers.
+        /// The current search's cancel source, shared by every search entry point. Each new search
+        /// cancels it; HandleParts starts a source of its own and polls it while fetching
+        /// marketplace offers.
         /// </summary>
-        bool stopSearch = false;
+        CancellationTokenSource stopSearch = new();
         bool rendered = false;
         string vehicleToken;
 
@@ -278,7 +278,7 @@ namespace BraroVo.Pages.Modules
         /// </summary>
         async Task HandleNicknames(KeyValuePair<string, string> Selection, bool shouldHideLoading)
         {
-            stopSearch = true;
+            stopSearch.Cancel();
             await this.partsInput.SetSelectedValue("0");
             int setId;
 
@@ -310,7 +310,7 @@ namespace BraroVo.Pages.Modules
         /// </summary>
         async Task HandlePartsBySelection(NicknameMatch SelectedNickname)
         {
-            stopSearch = true;
+            stopSearch.Cancel();
             await js.ShowLoading();
 
             await setsInput.SetSelectedValue(SelectedNickname.SetId.ToString());
@@ -349,7 +349,8 @@ namespace BraroVo.Pages.Modules
         /// </summary>
         async Task HandleParts(KeyValuePair<string, string> Selection, bool shouldHideLoading)
         {
-            stopSearch = true;
+            stopSearch.Cancel();
+            var search = stopSearch = new CancellationTokenSource();
             int nicknameId;
             if (int.TryParse(Selection.Key, out nicknameId))
             {
@@ -360,6 +361,7 @@ namespace BraroVo.Pages.Modules
                 if (vehicleToken == null)
                 {
                     popup.Open("Atenção!", "Peça não cadastrada.", "Este veículo não possui a peça cadastrada", "warning", PopStyle.Warning);
+                    await js.HideLoading();
                     return;
                 }
 
@@ -384,8 +386,6 @@ namespace BraroVo.Pages.Modules
                 // while prices load in.
                 this.StateHasChanged();
 
-                stopSearch = false;
-
                 dictPart = new();
                 // One id per parts listing, so every marketplace analytic sent from this loop can
                 // be grouped together.
@@ -394,7 +394,7 @@ namespace BraroVo.Pages.Modules
                 {
                     // Another search or disposal has started. The loop stops here and keeps the
                     // entries it has already cached.
-                    if (stopSearch == true)
+                    if (search.IsCancellationRequested)
                     {
 
                         this.StateHasChanged();
@@ -449,7 +449,7 @@ namespace BraroVo.Pages.Modules
 
         private async Task HandlePartsByDescription()
         {
-            stopSearch = true;
+            stopSearch.Cancel();
 
             if (!string.IsNullOrWhiteSpace(Query))
             {
@@ -768,13 +768,11 @@ namespace BraroVo.Pages.Modules
         }
 
         /// <summary>
-        /// Removes by Id and then by the item itself, so one entry per part is taken out of the
-        /// set.
+        /// Removes the item itself: a genuine and an aftermarket part may share an Id, and the set
+        /// tells them apart by Id, Maker and PartNumber.
         /// </summary>
         async Task RemoveItem(AftermarketPart part)
         {
-            int id = part.Id;
-            await ExecuteRemovePart(id);
             SelectedParts.Remove(part);
         }
 

@@ -135,7 +135,7 @@ namespace BraroVo.Pages.Modules
                         // instalment text is appended only when isDividedPayments is set.
                         __builder.AddContent(40, string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.FullPrice));
                         __builder.AddContent(41, " ");
-                        __builder.AddContent(42, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "com juros" : "sem juros")}");
+                        __builder.AddContent(42, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "sem juros" : "com juros")}");
                         __builder.CloseElement();
                     }
                     __builder.CloseElement();
@@ -302,7 +302,7 @@ namespace BraroVo.Pages.Modules
                             __builder2.OpenElement(117, "b");
                             __builder2.AddContent(118, string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.FullPrice));
                             __builder2.AddContent(119, " ");
-                            __builder2.AddContent(120, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "com juros" : "sem juros")}");
+                            __builder2.AddContent(120, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "sem juros" : "com juros")}");
                             __builder2.CloseElement();
                         }
                         __builder2.CloseElement();

@@ -73,8 +73,8 @@ public class VehicleInfo : ComponentBase
         builder.AddMarkupContent(4, "<p style=\"font-size: large !important;color: #FF5601;font-weight: bolder;display: flex;justify-content: center;margin-bottom: 30px;\" b-94ojbtb8em>FICHA CADASTRAL</p>");
 
         // Keeps the first three characters and stars the rest to the plate's own length. For
-        // example, "ABC1D23" becomes "ABC****".
-        string maskedPlate = data.Plate.Substring(0, 3).PadRight(data.Plate.Length, '*');
+        // example, "ABC1D23" becomes "ABC****"; a shorter or empty plate is kept as it is.
+        string maskedPlate = data.Plate.Substring(0, Math.Min(3, data.Plate.Length)).PadRight(data.Plate.Length, '*');
 
         builder.OpenElement(5, "div");
         builder.AddAttribute(6, "style", "display: flex;justify-content: space-evenly;margin-bottom: 25px;flex-wrap: wrap;");

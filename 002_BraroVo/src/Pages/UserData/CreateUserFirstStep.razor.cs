@@ -629,8 +629,8 @@ namespace BraroVo.Pages.UserData
                 }
             }
 
-            // Unlike validDocument, this step checks length and pattern but not the check digits.
-            if (string.IsNullOrWhiteSpace(user.Document) || user.Document.Length < 11 || !documentRegex.IsMatch(user.Document!))
+            // The same checks as validDocument: length, pattern and the CPF or CNPJ check digits.
+            if (string.IsNullOrWhiteSpace(user.Document) || user.Document.Length < 11 || !documentRegex.IsMatch(user.Document!) || (!validaCPF(user.Document) && !validaCnpj(user.Document)))
             {
                 requeridCPF = "visible";
                 valid = false;

@@ -21,7 +21,7 @@ namespace BraroVo.Pages.UserData;
 /// </summary>
 [Route("/createuserfourthstep/{sendType}")]
 [Layout(typeof(Shared.Layout.NewUserLayout))]
-public class CreateUserFourthStep : ComponentBase
+public class CreateUserFourthStep : ComponentBase, IDisposable
 {
     [Inject]
     private ApplicationInfo info { get; set; }
@@ -58,7 +58,7 @@ public class CreateUserFourthStep : ComponentBase
 
     int? counter = 180;
 
-    private static System.Timers.Timer aTimer;
+    private System.Timers.Timer aTimer;
 
     /// <summary>
     /// Markup is produced only when the theme platform is Mobile; on any other platform this method
@@ -355,8 +355,7 @@ public class CreateUserFourthStep : ComponentBase
 
     /// <summary>
     /// The countdown starts only after the first render, so the timer is created once per component
-    /// instance. It is never stopped or disposed here, and a second instance replaces the shared
-    /// static reference.
+    /// instance; Dispose stops it when the page goes away.
     /// </summary>
     protected override void OnAfterRender(bool firstRender)
     {
@@ -476,6 +475,8 @@ public class CreateUserFourthStep : ComponentBase
         aTimer.Elapsed += CountDownTimer;
         aTimer.Enabled = true;
     }
+
+    public void Dispose() => aTimer?.Dispose();
 
     /// <summary>
     /// Runs off the render thread. That is why the re-render goes through InvokeAsync, which

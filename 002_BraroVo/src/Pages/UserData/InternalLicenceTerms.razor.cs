@@ -42,10 +42,9 @@ namespace BraroVo.Pages.UserData
         async Task GetTerm()
         {
             temp = await obvavoService.GetLicenceTerm();
-            // The JSON reply is unwrapped by plain string replacement. Literal \n\n pairs become
-            // HTML breaks, and the leading {"terms":" and every "} are removed. The result is
-            // rendered as raw markup.
-            licenceTerm = temp.Replace("\\n\\n", "<br/> <br/>").Replace("{\"terms\":\"", "").Replace("\"}", "");
+            // The JSON reply is read as JSON, so its escapes come out as the characters they stand
+            // for; blank lines become HTML breaks. The result is rendered as raw markup.
+            licenceTerm = System.Text.Json.JsonDocument.Parse(temp).RootElement.GetProperty("terms").GetString().Replace("\n\n", "<br/> <br/>");
         }
     }
 }

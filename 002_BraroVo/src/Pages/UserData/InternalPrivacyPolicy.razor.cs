@@ -41,10 +41,9 @@ namespace BraroVo.Pages.UserData
         async Task GetPrivacy()
         {
             temp = await obvavoService.GetPrivacy();
-            // The JSON reply is unwrapped by plain string replacement. Literal \n\n pairs become
-            // HTML breaks, and the leading {"privacy":" and every "} are removed. The result is
-            // rendered as raw markup.
-            privacy = temp.Replace("\\n\\n", "<br/> <br/>").Replace("{\"privacy\":\"", "").Replace("\"}", "");
+            // The JSON reply is read as JSON, so its escapes come out as the characters they stand
+            // for; blank lines become HTML breaks. The result is rendered as raw markup.
+            privacy = System.Text.Json.JsonDocument.Parse(temp).RootElement.GetProperty("privacy").GetString().Replace("\n\n", "<br/> <br/>");
 
         }
     }

@@ -63,10 +63,10 @@ namespace BraroVo.Pages.UserData.HelpDesk
         }
 
         /// <summary>
-        /// async void: the caller never awaits this, so an exception thrown after the first await
-        /// is not caught by the event handler.
+        /// The button's handler awaits this. A send that fails on the way, such as a network
+        /// failure, is reported like a refused one.
         /// </summary>
-        private async void sendEmail()
+        private async Task sendEmail()
         {
             // isValid trims name and strips spaces from email before the send, so the stored
             // fields change even when validation fails.
@@ -83,7 +83,15 @@ namespace BraroVo.Pages.UserData.HelpDesk
 
                 // Success is detected by the response text containing "OK" anywhere, not by an
                 // exact match.
-                string response = await api.SendContact(contact);
+                string response;
+                try
+                {
+                    response = await api.SendContact(contact);
+                }
+                catch (Exception)
+                {
+                    response = "";
+                }
 
                 if (response.Contains("OK"))
                 {

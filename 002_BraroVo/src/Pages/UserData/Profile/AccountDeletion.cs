@@ -148,18 +148,15 @@ namespace BraroVo.Pages.UserData.Profile
         }
         
         /// <summary>
-        /// Deactivation sets Active to false and sends the whole stored user through EditUser. The
-        /// result of that call is not read.
+        /// Deactivation sets Active to false and sends the whole stored user through EditUser. Only
+        /// an edit that the back end accepts is reported as done and logs the user off.
         /// </summary>
         private async Task Exclusion()
         {
             if (user != null)
             {
                 user.Active = false;
-                await api.EditUser(user);
-                // user was checked as non-null above and is not reassigned, so this branch is
-                // never taken and success is always reported.
-                if(user == null)
+                if(!await api.EditUser(user))
                 {
                     popup.Open("Atenção!", "Ocorreu um erro.", "Entre em contato com o suporte", "warning", PopStyle.Warning);
                     firebase.Log(user.Email, "wrong_account_delete_profile", "method");

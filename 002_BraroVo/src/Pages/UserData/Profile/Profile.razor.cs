@@ -186,18 +186,26 @@ namespace BraroVo.Pages.UserData.Profile
         }
 
         /// <summary>
-        /// Being async void, errors thrown here are not returned to the event caller. The result of
-        /// EditUser is not checked: success is judged only by whether GetUser returns a user.
+        /// The button's handler awaits this. Only an edit that the back end accepts, read back
+        /// through GetUser, counts as saved; a refused edit, a failed read or a call that fails on
+        /// the way shows the error and leaves the form as the user typed it.
         /// </summary>
-        private async void SaveChanges()
+        private async Task SaveChanges()
         {
             await js.ShowLoading();
 
             if (user != null)
             {
-                await api.EditUser(user);
-                user = await api.GetUser();
-                if (user == null)
+                TrialClient savedUser;
+                try
+                {
+                    savedUser = await api.EditUser(user) ? await api.GetUser() : null;
+                }
+                catch (Exception)
+                {
+                    savedUser = null;
+                }
+                if (savedUser == null)
                 {
                     popup.Open("Atenção!", "Ocorreu um erro.", "Entre em contato com o suporte", "warning", PopStyle.Warning);
                     firebase.Log(user?.Email, "wrong_profile", "method");
@@ -205,6 +213,7 @@ namespace BraroVo.Pages.UserData.Profile
                 }
                 else
                 {
+                    user = savedUser;
                     popup.Open("Sucesso!", "Suas alterações foram salvas", "", "check_circle", PopStyle.Success);
                     firebase.Log(user.Email, "profile", "method");
                     await api.CreateAnalytic(new Analytic() { ActionTypeId = 3, Detail = "{screen: profile}" });
@@ -227,7 +236,6 @@ namespace BraroVo.Pages.UserData.Profile
                 await api.CreateAnalytic(new Analytic() { ActionTypeId = 14, Detail = "{screen: profile, description: wrong_profile}" });
             }
 
-            // Only reached when nothing above throws. Otherwise the loading overlay stays up.
             await js.HideLoading();
         }
     }
