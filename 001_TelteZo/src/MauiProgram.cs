@@ -120,13 +120,13 @@ public static class MauiProgram
 
             var credential = await CrossFirebaseAuth.Current.SignInWithAsync(user);
 
-            // PhotoUrl is dereferenced directly, so an account without a photo fails this step.
+            // An account without a photo has no PhotoUrl; ImageUrl then stays null.
             var result = new UserGoogle
             {
                 UserId = credential.User.Uid,
                 Name = credential.User.DisplayName,
                 Email = credential.User.Email,
-                ImageUrl = credential.User.PhotoUrl.AbsoluteUri,
+                ImageUrl = credential.User.PhotoUrl?.AbsoluteUri,
                 IdToken = await credential.User.GetIdTokenAsync()
             };
 
@@ -228,14 +228,15 @@ public static class MauiProgram
 
             var storeHtml = await http.GetStringAsync(new Uri("https://play.google.com/store/apps/details?id=com.obvavo.teltezo"));
 
-            // Matches only single-digit parts such as "[[[\"1.2.3\"]]"; with no match,
+            // Matches a three-part version such as "[[[\"1.10.3\"]]"; with no match,
             // storeVersion becomes empty and the result is false.
-            var value = Regex.Match(storeHtml, @"\[\[\[\""\d[.]\d[.]\d\""\]\]").Value;
+            var value = Regex.Match(storeHtml, @"\[\[\[\""\d+[.]\d+[.]\d+\""\]\]").Value;
 
             storeVersion = value.Replace("[[[\"", "").Replace("\"]]", "");
 
-            // Ordinal-like string comparison: "1.2.3" vs "1.2.4" gives -1, so an update is needed.
-            return string.Compare(version, storeVersion) < 0;
+            // Compared part by part as numbers: 1.9.9 is older than 1.10.0. An empty store version
+            // throws, and the catch below answers false.
+            return new System.Version(version) < new System.Version(storeVersion);
         }
         catch
         { //Caso de exceção, retorna false para não ficar direcitando a return store.
