@@ -101,7 +101,9 @@ public class SwalWrapper
         }
 
         // The script calls reference.invokeMethodAsync('Then'), so the caller must expose the
-        // returned reference under the name reference.
+        // returned reference under the name reference. A new dialog replaces the earlier one, so
+        // the earlier reference is released first.
+        thisRef?.Dispose();
         thisRef = DotNetObjectReference.Create(this);
         sb.AppendLine(
             $"}}).then((result) => {{ if (result.value) {{ {ThenCallback} reference.invokeMethodAsync('Then') }} }});");
@@ -110,11 +112,12 @@ public class SwalWrapper
     }
 
     [JSInvokable]
-    public void Then()
+    public async Task Then()
     {
-        // The delegate is started but not awaited, so the reference is disposed before an
-        // asynchronous delegate finishes.
-        ThenDelegate?.Invoke();
+        // The delegate is awaited, so its errors reach the caller and the reference is disposed
+        // once it has finished.
+        if (ThenDelegate != null)
+            await ThenDelegate();
         thisRef?.Dispose();
     }
 }

@@ -362,15 +362,12 @@ public class Index : ComponentBase
             {
                 return;
             }
-            // Only Found counts as success. NotFound from the fill method shows the not-found
-            // popup a second time from here.
+            // Only Found counts as success. NotFound comes with the fill method's own popup and
+            // analytic already reported.
             success = retVal is FillResultStatus.Found;
             if (!success)
             {
-                popup.Open("Atenção!", "Veículo não encontrado.", "Seu veículo não foi encontrado", "warning");
                 firebase.Log(searchTerm, "wrong_not_found_vehicle", "method");
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
                 SearchStatus.CurrentPage = Page.Index;
             }
             else
@@ -392,15 +389,13 @@ public class Index : ComponentBase
             // Both removals are independent, so the result is the same.
             tempPlate = searchTerm.ToUpper().Trim().Replace(" ", "").Replace("-", "");
 
+            // false comes with the fill method's own popup and analytic already reported.
             success = await FillResultByVin(tempPlate);
 
             if (!success)
             {
                 SearchStatus.CurrentPage = Page.Index;
-                popup.Open("Atenção!", "Veículo não encontrado.", "Seu veículo não foi encontrado", "warning");
                 firebase.Log(searchTerm, "wrong_not_found_vehicle", "method");
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
             }
             else
             {

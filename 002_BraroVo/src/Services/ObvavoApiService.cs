@@ -950,7 +950,7 @@ namespace BraroVo.Services
                 }
                 else if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    return "E-mail já cadastrado!";
+                    return "Não autorizado.";
                 }
                 else
                 {
@@ -983,7 +983,7 @@ namespace BraroVo.Services
             }
             else if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                return "E-mail já cadastrado!";
+                return "Não autorizado.";
             }
             else
             {

@@ -652,8 +652,8 @@ namespace BraroVo.Pages.UserData
                 user.Name = user.Name.Trim();
             }
 
-            // Only null counts as missing here; the placeholder value 0 is accepted as a segment.
-            if (user.SegmentId == null)
+            // Null (never chosen) and the placeholder value 0 both count as missing.
+            if (user.SegmentId is null or 0)
             {
                 requeridSegment = "visible";
                 valid = false;
@@ -675,7 +675,8 @@ namespace BraroVo.Pages.UserData
                 user.Phone = user.Phone.Trim();
             }
 
-            if (string.IsNullOrWhiteSpace(user.Address) || string.IsNullOrWhiteSpace(user.Number) || string.IsNullOrWhiteSpace(user.Neighborhood))
+            // The city belongs to the address: an address typed by hand needs one picked too.
+            if (string.IsNullOrWhiteSpace(user.Address) || string.IsNullOrWhiteSpace(user.Number) || string.IsNullOrWhiteSpace(user.Neighborhood) || user.CityId is null or 0)
             {
                 requeridAddess = "visible";
                 valid = false;
@@ -732,18 +733,17 @@ namespace BraroVo.Pages.UserData
 
                 if (address == null || string.IsNullOrWhiteSpace(address.Logradouro))
                 {
-                    // The popup asks for manual entry, but execution continues and reads from
-                    // address below; if address is null, that read throws and the catch shows the
-                    // invalid-CEP popup instead.
+                    // The popup asks for manual entry; with no address at all the fields below
+                    // are left blank for it.
                     popup.Open("Atenção!", $"CEP não encontrado.", "Digite os campos de endereço a baixo manualmente", "warning", PopStyle.Warning);
                 }
 
 
-                user.Address = address.Logradouro;
-                user.Neighborhood = address.Bairro;
+                user.Address = address?.Logradouro;
+                user.Neighborhood = address?.Bairro;
                 // Ibge is converted to an int and used as the city key; a value that is not
                 // numeric throws and lands in the catch.
-                user.CityId = Convert.ToInt32(address.Ibge);
+                user.CityId = Convert.ToInt32(address?.Ibge);
             }
             catch (Exception)
             {

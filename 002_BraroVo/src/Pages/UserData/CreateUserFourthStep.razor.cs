@@ -479,24 +479,27 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
     public void Dispose() => aTimer?.Dispose();
 
     /// <summary>
-    /// Runs off the render thread. That is why the re-render goes through InvokeAsync, which
-    /// marshals StateHasChanged onto the component's dispatcher.
+    /// Runs off the render thread. That is why the tick goes through InvokeAsync, which runs it on
+    /// the component's dispatcher, in turn with the resend handlers that reset the same fields.
     /// </summary>
     public void CountDownTimer(Object source, ElapsedEventArgs e)
     {
-        counter--;
-
-        // When the counter reaches zero, the resend buttons are enabled and the counter is set to
-        // null. From then on, counter-- on a null int? stays null and never equals 0 again, so
-        // later ticks only re-render. A resend sets the counter back to 180, and the timer keeps
-        // ticking from there.
-        if (counter == 0)
+        InvokeAsync(() =>
         {
-            disabled = "";
-            counter = null;
-        }
+            counter--;
 
-        InvokeAsync(StateHasChanged);
+            // When the counter reaches zero, the resend buttons are enabled and the counter is set
+            // to null. From then on, counter-- on a null int? stays null and never equals 0 again,
+            // so later ticks only re-render. A resend sets the counter back to 180, and the timer
+            // keeps ticking from there.
+            if (counter == 0)
+            {
+                disabled = "";
+                counter = null;
+            }
+
+            StateHasChanged();
+        });
     }
 
     private async Task FocusNextInput(ChangeEventArgs e, ElementReference nextInput)

@@ -161,10 +161,9 @@ public class CreateUserSecondStep : ComponentBase
         // Pasting is blocked in the browser so that the confirmation has to be typed again. The
         // same applies to the password confirmation field.
         builder.AddAttribute(22, "onpaste", "return false");
-        // This checks for "visible", which isValid never assigns. It only ever sets
-        // "requerid-input" or "invisible".
+        // isValid sets "requerid-input" on a failed e-mail check, and the field takes that class.
         builder.AddAttribute(23, "class",
-            "input-field-edit field-form-login-web " + (RequeridField == "visible" ? "requerid-input" : ""));
+            "input-field-edit field-form-login-web " + (RequeridField == "requerid-input" ? "requerid-input" : ""));
         builder.AddAttribute(24, "value", emailVerify);
         builder.AddAttribute(25, "onchange",
             EventCallback.Factory.CreateBinder(this, (string value) => emailVerify = value, emailVerify));
@@ -388,8 +387,9 @@ public class CreateUserSecondStep : ComponentBase
             RequeridField = "requerid-input";
             isValid = false;
         }
-        else
+        else if (isValid)
         {
+            // Matching fields clear the mark only when the format check above passed too.
             RequeridField = "invisible";
         }
 

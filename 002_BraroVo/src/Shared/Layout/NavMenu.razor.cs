@@ -38,17 +38,17 @@ public partial class NavMenu
     public MainLayout Layout { get; set; } = null!;
 
     /// <summary>
-    /// Navigation uses forceLoad true, so the whole app reloads at the root. The selectedPage
-    /// argument is never read.
+    /// Navigation uses forceLoad true, so the whole app reloads at the root; it comes last, once
+    /// the analytic has been sent. The selectedPage argument is never read.
     /// </summary>
     private async Task Home(Models.Page selectedPage)
     {
-        navigator.NavigateTo("/", true);
         SearchStatus.CurrentPage = Models.Page.Index;
         await api.CreateAnalytic(new Models.ObvavoApi.Analytic(){ActionTypeId = 3, Detail =  new {screen ="initial_home"}.ToJson()});
         await js.UpdateMasks();
 
         Layout.Refresh();
+        navigator.NavigateTo("/", true);
     }
     /// <summary>
     /// The path is relative to the base with no leading slash, so the home link matches "" and the

@@ -163,12 +163,11 @@ namespace BraroVo.Pages.UserData.Profile
                     popup.Open("Atenção!", "Endereço não encontrado.", "Digite os campos de endereço a baixo manualmente ou entre em contato pelo fale conosco", "warning", PopStyle.Warning);
                 }
 
-                // On a null result this line throws, and the catch then shows the invalid-CEP
-                // popup after the not-found one.
-                user.Address = address.Logradouro;
-                user.Neighborhood = address.Bairro;
+                // On a null result the address fields are left blank for manual entry.
+                user.Address = address?.Logradouro;
+                user.Neighborhood = address?.Bairro;
                 // Ibge is used directly as the key into City.AllCities, as on load.
-                user.CityId = Convert.ToInt32(address.Ibge);
+                user.CityId = Convert.ToInt32(address?.Ibge);
             }
             catch (Exception)
             {
