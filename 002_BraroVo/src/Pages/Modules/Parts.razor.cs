@@ -776,11 +776,6 @@ namespace BraroVo.Pages.Modules
             SelectedParts.Remove(part);
         }
 
-        async Task ExecuteRemovePart(int Id)
-        {
-            SelectedParts.Remove(SelectedParts.First(x => x.Id == Id));
-        }
-
         void toggle()
         {
             show = !show;
