@@ -20,14 +20,9 @@ using Microsoft.AspNetCore.Components.WebView;
 using Microsoft.Maui.LifecycleEvents;
 
 using Microsoft.AspNetCore.Components;
-using Blazored.LocalStorage;
-using Microsoft.Extensions.Configuration;
-
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Configuration;
 using System.Threading.Tasks;
 using Android.Gms.Auth.Api.SignIn;
-using Plugin.Firebase.Auth;
 using AndroidX.Credentials;
 using Maui.CredentialManagers.Models;
 using System;
