@@ -94,16 +94,16 @@ public static class MauiProgram
             var googleIdOption = new Plugin.Firebase.Auth.GetGoogleIdOption
             {
                 FilterByAuthorizedAccounts = false, 
-                ServerClientId = "YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com" // ClientId para Android
+                ServerClientId = googleClientId // ClientId para Android
             };
 
-            var b = new GetCredentialRequest.Builder();
+            var requestBuilder = new GetCredentialRequest.Builder();
 
 
 
-            b.AddCredentialOption(googleIdOption);
+            requestBuilder.AddCredentialOption(googleIdOption);
 
-            GetCredentialRequest getCredRequest = b.Build();
+            GetCredentialRequest getCredRequest = requestBuilder.Build();
 
             // Shows the system account picker; cancelling or failing there throws out of this
             // delegate, since nothing here catches it.
@@ -145,13 +145,13 @@ public static class MauiProgram
 
         // Scoped factory so each scope gets a service bound to its own NavigationManager and local
         // storage.
-        builder.Services.AddScoped(servceProvide =>
+        builder.Services.AddScoped(serviceProvider =>
         {
-            var javascript = servceProvide.GetRequiredService<JavaScriptWrapper>();
-            var nav = servceProvide.GetRequiredService<NavigationManager>();
-            var loca = servceProvide.GetRequiredService<ILocalStorageService>();
+            var javascript = serviceProvider.GetRequiredService<JavaScriptWrapper>();
+            var nav = serviceProvider.GetRequiredService<NavigationManager>();
+            var localStorage = serviceProvider.GetRequiredService<ILocalStorageService>();
 
-            return new ObvavoApiService(javascript, nav, loca, null, "tutorial", false, info.Version);
+            return new ObvavoApiService(javascript, nav, localStorage, null, "tutorial", false, info.Version);
         });
 
 
