@@ -71,8 +71,7 @@ public static class MauiProgram
         // Returns null when nothing has been stored yet under "lastMessage".
         info.GetLastMessage = async () =>
         {
-            string? result = await SecureStorage.Default.GetAsync("lastMessage");
-            return result;
+            return await SecureStorage.Default.GetAsync("lastMessage");
         };
 
         info.SetLastMessage = async (message) =>
@@ -116,7 +115,7 @@ public static class MauiProgram
             var credential = await CrossFirebaseAuth.Current.SignInWithAsync(user);
 
             // An account without a photo has no PhotoUrl; ImageUrl then stays null.
-            var result = new UserGoogle
+            return new UserGoogle
             {
                 UserId = credential.User.Uid,
                 Name = credential.User.DisplayName,
@@ -124,8 +123,6 @@ public static class MauiProgram
                 ImageUrl = credential.User.PhotoUrl?.AbsoluteUri,
                 IdToken = await credential.User.GetIdTokenAsync()
             };
-
-            return result;
         };
 
         info.OpenUrl = async (url) =>
@@ -217,8 +214,6 @@ public static class MauiProgram
 
         try
         {
-            var storeVersion = "";
-
             using var http = new System.Net.Http.HttpClient();
 
             var storeHtml = await http.GetStringAsync(new Uri("https://play.google.com/store/apps/details?id=com.obvavo.teltezo"));
@@ -227,7 +222,7 @@ public static class MauiProgram
             // storeVersion becomes empty and the result is false.
             var value = Regex.Match(storeHtml, @"\[\[\[\""\d+[.]\d+[.]\d+\""\]\]").Value;
 
-            storeVersion = value.Replace("[[[\"", "").Replace("\"]]", "");
+            var storeVersion = value.Replace("[[[\"", "").Replace("\"]]", "");
 
             // Compared part by part as numbers: 1.9.9 is older than 1.10.0. An empty store version
             // throws, and the catch below answers false.

@@ -36,16 +36,14 @@ namespace TelteZo.Platforms.Android.Credentials
         {
             // A plain reference cast; a null result completes the task with null rather than
             // failing.
-            var castResult = (TResult?)result;
-            ReportSuccess(castResult!);
+            ReportSuccess((TResult)result);
         }
 
         public void OnError(Java.Lang.Object e)
         {
             // JavaCast is needed because a Java exception object cannot be cast directly to the
             // bound exception type.
-            var castException = global::Android.Runtime.Extensions.JavaCast<TException>(e);
-            ReportException(castException!);
+            ReportException(global::Android.Runtime.Extensions.JavaCast<TException>(e)!);
         }
     }
 }
