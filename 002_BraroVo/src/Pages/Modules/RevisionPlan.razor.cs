@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using BraroVo.Helper;
 using BraroVo.Models;
 using BraroVo.Models.ObvavoApi;
@@ -41,7 +43,7 @@ namespace BraroVo.Pages.Modules
         /// Markup is chosen per platform from themeState. Sequence numbers are fixed per call site,
         /// so each card in a loop reuses the same numbers and Blazor diffs them by position.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (themeState.Platform == Platform.Web) // if is web page
             {
@@ -51,59 +53,59 @@ namespace BraroVo.Pages.Modules
                 if (rendered is false || Revisions == null || Revisions.Any() is false)
                 {
                     // The same message also covers a search that returned no revision plan.
-                    __builder.AddMarkupContent(0, "<div class=\"not-content\" style=\"justify-content: center;height: 57px;margin: 54px 15px;\"><p>Informações indisponíveis para o veículo pesquisado.</p></div>");
+                    builder.AddMarkupContent(0, "<div class=\"not-content\" style=\"justify-content: center;height: 57px;margin: 54px 15px;\"><p>Informações indisponíveis para o veículo pesquisado.</p></div>");
                     return;
                 }
 
-                __builder.AddMarkupContent(0, "<p style=\"font-size: large;color: #FF5601;font-weight: bolder;display: flex;justify-content: center;\">PLANO DE REVISÃO</p>\r\n        ");
-                __builder.OpenElement(1, "div");
-                __builder.AddAttribute(2, "class", "row mt-2");
-                __builder.OpenElement(3, "div");
-                __builder.AddAttribute(4, "class", "col");
-                __builder.OpenElement(5, "ul");
-                __builder.AddAttribute(6, "class", "list-group list-group-flush");
-                __builder.AddAttribute(7, "style", "display: flex;flex-wrap: wrap;justify-content: space-evenly;padding-bottom: 25px;max-height: calc(100vh - 245px);overflow-y: auto;");
+                builder.AddMarkupContent(0, "<p style=\"font-size: large;color: #FF5601;font-weight: bolder;display: flex;justify-content: center;\">PLANO DE REVISÃO</p>\r\n        ");
+                builder.OpenElement(1, "div");
+                builder.AddAttribute(2, "class", "row mt-2");
+                builder.OpenElement(3, "div");
+                builder.AddAttribute(4, "class", "col");
+                builder.OpenElement(5, "ul");
+                builder.AddAttribute(6, "class", "list-group list-group-flush");
+                builder.AddAttribute(7, "style", "display: flex;flex-wrap: wrap;justify-content: space-evenly;padding-bottom: 25px;max-height: calc(100vh - 245px);overflow-y: auto;");
 
                 foreach (Revision item in Revisions)
                 {
-                    __builder.OpenElement(8, "li");
-                    __builder.AddAttribute(9, "class", "list-group-item-web-revision");
-                    __builder.OpenElement(10, "div");
+                    builder.OpenElement(8, "li");
+                    builder.AddAttribute(9, "class", "list-group-item-web-revision");
+                    builder.OpenElement(10, "div");
                     // foreach gives each iteration its own item, so every card's click toggles
                     // only its own revision. Blazor re-renders after the callback, so flipState
                     // does not call StateHasChanged.
-                    __builder.AddAttribute(11, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => flipState(item)));
-                    __builder.AddAttribute(12, "class", $"row revision-plan-block {(openRevisions.Contains(item) ? "" : "revision-plan-block-closed")}");
+                    builder.AddAttribute(11, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => flipState(item)));
+                    builder.AddAttribute(12, "class", $"row revision-plan-block {(openRevisions.Contains(item) ? "" : "revision-plan-block-closed")}");
 
-                    __builder.OpenElement(13, "div");
-                    __builder.AddAttribute(14, "class", "card-subtitle");
-                    __builder.OpenElement(15, "h6");
-                    __builder.AddAttribute(16, "class", "mb-2 text-muted");
-                    __builder.AddMarkupContent(17, "\r\n                                        Revisão dos ");
+                    builder.OpenElement(13, "div");
+                    builder.AddAttribute(14, "class", "card-subtitle");
+                    builder.OpenElement(15, "h6");
+                    builder.AddAttribute(16, "class", "mb-2 text-muted");
+                    builder.AddMarkupContent(17, "\r\n                                        Revisão dos ");
                     // Mileage with group separators and no decimals, using the app's Brazilian
                     // culture.
-                    __builder.AddContent(18, string.Format(Helper.Extensions.BrasilCulture, "{0:n0}", item.Kilometers));
-                    __builder.AddContent(19, "Km ");
-                    __builder.OpenElement(20, "span");
-                    __builder.AddAttribute(21, "class", "description-months");
+                    builder.AddContent(18, string.Format(Helper.Extensions.BrasilCulture, "{0:n0}", item.Kilometers));
+                    builder.AddContent(19, "Km ");
+                    builder.OpenElement(20, "span");
+                    builder.AddAttribute(21, "class", "description-months");
                     // Zero or negative months leaves the span empty, so only the mileage is shown.
-                    __builder.AddContent(22, item.Months > 0 ? $" (ou {item.Months} meses)" : "");
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(23, "\r\n                                    ");
-                    __builder.OpenElement(24, "div");
-                    __builder.AddAttribute(25, "class", "content-icon");
-                    __builder.OpenElement(26, "span");
-                    __builder.AddAttribute(27, "style", "display: flex;justify-content: center;");
-                    __builder.AddAttribute(28, "class", $"material-symbols-outlined {(openRevisions.Contains(item) ? "icon-minimize" : "icon-plus")}");
-                    __builder.AddContent(29, openRevisions.Contains(item) ? "minimize" : "add");
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(30, "\r\n                                ");
+                    builder.AddContent(22, item.Months > 0 ? $" (ou {item.Months} meses)" : "");
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.AddMarkupContent(23, "\r\n                                    ");
+                    builder.OpenElement(24, "div");
+                    builder.AddAttribute(25, "class", "content-icon");
+                    builder.OpenElement(26, "span");
+                    builder.AddAttribute(27, "style", "display: flex;justify-content: center;");
+                    builder.AddAttribute(28, "class", $"material-symbols-outlined {(openRevisions.Contains(item) ? "icon-minimize" : "icon-plus")}");
+                    builder.AddContent(29, openRevisions.Contains(item) ? "minimize" : "add");
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.AddMarkupContent(30, "\r\n                                ");
 
-                    __builder.OpenElement(31, "div");
-                    __builder.AddAttribute(32, "class", "col");
+                    builder.OpenElement(31, "div");
+                    builder.AddAttribute(32, "class", "col");
                     bool showSimpleBillets = false;
                     bool isDividedPayments = false;/* default */
                     // An instalment offer is shown only with a positive instalment value and at
@@ -118,101 +120,101 @@ namespace BraroVo.Pages.Modules
                         showSimpleBillets = (item.FullPrice % item.PartialPrice) == 0;
                     }
 
-                    __builder.OpenElement(33, "p");
-                    __builder.AddAttribute(34, "class", "card-text");
-                    __builder.AddAttribute(35, "style", "margin: 0; margin-top: 12px;");
-                    __builder.AddMarkupContent(36, "\r\n                                        Valor desta revisão:\r\n");
+                    builder.OpenElement(33, "p");
+                    builder.AddAttribute(34, "class", "card-text");
+                    builder.AddAttribute(35, "style", "margin: 0; margin-top: 12px;");
+                    builder.AddMarkupContent(36, "\r\n                                        Valor desta revisão:\r\n");
                     // Zero is tested before null. A null FullPrice fails the == 0 test and reaches
                     // the next branch, and any other value falls through to the formatted price.
                     if (item.FullPrice == 0)
-                        __builder.AddMarkupContent(37, "<b>GRATUITA!</b>");
+                        builder.AddMarkupContent(37, "<b>GRATUITA!</b>");
                     else if (item.FullPrice == null)
-                        __builder.AddMarkupContent(38, "<b>Indisponível</b>");
+                        builder.AddMarkupContent(38, "<b>Indisponível</b>");
                     else
                     {
-                        __builder.OpenElement(39, "b");
+                        builder.OpenElement(39, "b");
                         // Currency with two decimals in the app's Brazilian culture. The
                         // instalment text is appended only when isDividedPayments is set.
-                        __builder.AddContent(40, string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.FullPrice));
-                        __builder.AddContent(41, " ");
-                        __builder.AddContent(42, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "sem juros" : "com juros")}");
-                        __builder.CloseElement();
+                        builder.AddContent(40, string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.FullPrice));
+                        builder.AddContent(41, " ");
+                        builder.AddContent(42, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "sem juros" : "com juros")}");
+                        builder.CloseElement();
                     }
-                    __builder.CloseElement();
+                    builder.CloseElement();
 
                     // Non-positive durations hide the whole Duration paragraph.
                     if (item.DurationMinutes > 0)
                     {
-                        __builder.OpenElement(43, "p");
-                        __builder.AddAttribute(44, "class", "card-text");
-                        __builder.AddMarkupContent(45, "\r\n                                            Duração: ");
-                        __builder.OpenElement(46, "b");
+                        builder.OpenElement(43, "p");
+                        builder.AddAttribute(44, "class", "card-text");
+                        builder.AddMarkupContent(45, "\r\n                                            Duração: ");
+                        builder.OpenElement(46, "b");
                         // hh is the hours component of the TimeSpan, not total hours. 90 minutes
                         // shows "01:30", and 1500 minutes (25 hours) shows "01:00".
-                        __builder.AddContent(47, TimeSpan.FromMinutes(item.DurationMinutes).ToString(@"hh\:mm"));
-                        __builder.CloseElement();
-                        __builder.CloseElement();
+                        builder.AddContent(47, TimeSpan.FromMinutes(item.DurationMinutes).ToString(@"hh\:mm"));
+                        builder.CloseElement();
+                        builder.CloseElement();
                     }
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(48, "\r\n                                ");
+                    builder.CloseElement();
+                    builder.AddMarkupContent(48, "\r\n                                ");
 
-                    __builder.OpenElement(49, "div");
-                    __builder.AddAttribute(50, "class", "col");
-                    __builder.OpenElement(51, "p");
-                    __builder.AddAttribute(52, "class", "card-text");
-                    __builder.AddMarkupContent(53, "\r\n                                        Peças trocadas: ");
-                    __builder.OpenElement(54, "b");
+                    builder.OpenElement(49, "div");
+                    builder.AddAttribute(50, "class", "col");
+                    builder.OpenElement(51, "p");
+                    builder.AddAttribute(52, "class", "card-text");
+                    builder.AddMarkupContent(53, "\r\n                                        Peças trocadas: ");
+                    builder.OpenElement(54, "b");
                     // The count is shown only while the card is collapsed. When expanded, the list
                     // below gives the detail.
-                    __builder.AddContent(55, openRevisions.Contains(item) ? "" : item.ChangedParts.Count.ToString());
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(56, "\r\n                                    ");
-                    __builder.OpenElement(57, "ul");
-                    __builder.AddAttribute(58, "class", "content-exchanged-parts");
+                    builder.AddContent(55, openRevisions.Contains(item) ? "" : item.ChangedParts.Count.ToString());
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.AddMarkupContent(56, "\r\n                                    ");
+                    builder.OpenElement(57, "ul");
+                    builder.AddAttribute(58, "class", "content-exchanged-parts");
                     foreach (var changedPart in item.ChangedParts)
                     {
-                        __builder.OpenElement(59, "li");
-                        __builder.AddContent(60, changedPart.Description);
-                        __builder.AddContent(61, " ");
+                        builder.OpenElement(59, "li");
+                        builder.AddContent(60, changedPart.Description);
+                        builder.AddContent(61, " ");
                         // A quantity suffix appears only above 1. An Amount of 4 renders "(x 4)",
                         // while 1, 0 or negative render nothing.
-                        __builder.AddContent(62, changedPart.Amount <= 1 ? "" : $"(x {changedPart.Amount})");
-                        __builder.CloseElement();
+                        builder.AddContent(62, changedPart.Amount <= 1 ? "" : $"(x {changedPart.Amount})");
+                        builder.CloseElement();
                     }
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(63, "\r\n                                ");
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.AddMarkupContent(63, "\r\n                                ");
 
-                    __builder.OpenElement(64, "div");
-                    __builder.AddAttribute(65, "class", "col");
-                    __builder.OpenElement(66, "p");
-                    __builder.AddAttribute(67, "class", "card-text");
-                    __builder.AddMarkupContent(68, "\r\n                                        Itens inspecionados: ");
-                    __builder.OpenElement(69, "b");
+                    builder.OpenElement(64, "div");
+                    builder.AddAttribute(65, "class", "col");
+                    builder.OpenElement(66, "p");
+                    builder.AddAttribute(67, "class", "card-text");
+                    builder.AddMarkupContent(68, "\r\n                                        Itens inspecionados: ");
+                    builder.OpenElement(69, "b");
                     // As with parts, the inspection count shows only while the card is collapsed.
-                    __builder.AddContent(70, openRevisions.Contains(item) ? "" : item.Inspections.Count.ToString());
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(71, "\r\n                                    ");
-                    __builder.OpenElement(72, "ul");
-                    __builder.AddAttribute(73, "class", "content-exchanged-parts");
+                    builder.AddContent(70, openRevisions.Contains(item) ? "" : item.Inspections.Count.ToString());
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.AddMarkupContent(71, "\r\n                                    ");
+                    builder.OpenElement(72, "ul");
+                    builder.AddAttribute(73, "class", "content-exchanged-parts");
                     foreach (var inspection in item.Inspections)
                     {
-                        __builder.OpenElement(74, "li");
-                        __builder.AddContent(75, inspection.Description);
-                        __builder.CloseElement();
+                        builder.OpenElement(74, "li");
+                        builder.AddContent(75, inspection.Description);
+                        builder.CloseElement();
                     }
 
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.CloseElement();
-                    __builder.CloseElement();
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.CloseElement();
+                    builder.CloseElement();
                 }
 
-                __builder.CloseElement();
-                __builder.CloseElement();
-                __builder.CloseElement();
+                builder.CloseElement();
+                builder.CloseElement();
+                builder.CloseElement();
                 // The return keeps the desktop layout from also reaching the mobile check below.
                 return;
             } // is web page
@@ -222,61 +224,61 @@ namespace BraroVo.Pages.Modules
             {
                 // On mobile the list is wrapped in BodyModules, which receives the icon name, the
                 // title and the list as its ChildContent.
-                __builder.OpenComponent<BodyModules>(76);
-                __builder.AddComponentParameter(77, "Icon", "rule");
-                __builder.AddComponentParameter(78, "Title", "PLANO DE REVISÃO");
+                builder.OpenComponent<BodyModules>(76);
+                builder.AddComponentParameter(77, "Icon", "rule");
+                builder.AddComponentParameter(78, "Title", "PLANO DE REVISÃO");
                 // This fragment gets its own builder and sequence space. It repeats the desktop
                 // markup with list-group-item in place of the wide web class.
-                __builder.AddAttribute(79, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+                builder.AddAttribute(79, "ChildContent", (RenderFragment)(content =>
                 {
                     // Same gate as the desktop branch, but without the emptiness check.
                     if (rendered is false || Revisions == null)
                     {
-                        __builder2.AddMarkupContent(0, "<div class=\"not-content\"><p>Informações indisponíveis para o veículo pesquisado.</p></div>");
+                        content.AddMarkupContent(0, "<div class=\"not-content\"><p>Informações indisponíveis para o veículo pesquisado.</p></div>");
                         return;
                     }
 
-                    __builder2.OpenElement(80, "div");
-                    __builder2.AddAttribute(81, "class", "row mt-2");
-                    __builder2.OpenElement(82, "div");
-                    __builder2.AddAttribute(83, "class", "col");
-                    __builder2.OpenElement(84, "ul");
-                    __builder2.AddAttribute(85, "class", "list-group list-group-flush");
+                    content.OpenElement(80, "div");
+                    content.AddAttribute(81, "class", "row mt-2");
+                    content.OpenElement(82, "div");
+                    content.AddAttribute(83, "class", "col");
+                    content.OpenElement(84, "ul");
+                    content.AddAttribute(85, "class", "list-group list-group-flush");
 
                     foreach (Revision item in Revisions)
                     {
-                        __builder2.OpenElement(86, "li");
-                        __builder2.AddAttribute(87, "class", "list-group-item");
-                        __builder2.OpenElement(88, "div");
-                        __builder2.AddAttribute(89, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => flipState(item)));
-                        __builder2.AddAttribute(90, "class", $"row revision-plan-block {(openRevisions.Contains(item) ? "" : "revision-plan-block-closed")}");
+                        content.OpenElement(86, "li");
+                        content.AddAttribute(87, "class", "list-group-item");
+                        content.OpenElement(88, "div");
+                        content.AddAttribute(89, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => flipState(item)));
+                        content.AddAttribute(90, "class", $"row revision-plan-block {(openRevisions.Contains(item) ? "" : "revision-plan-block-closed")}");
 
-                        __builder2.OpenElement(91, "div");
-                        __builder2.AddAttribute(92, "class", "card-subtitle");
-                        __builder2.OpenElement(93, "h6");
-                        __builder2.AddAttribute(94, "class", "mb-2 text-muted");
-                        __builder2.AddMarkupContent(95, "\r\n                                            Revisão dos ");
-                        __builder2.AddContent(96, string.Format(Helper.Extensions.BrasilCulture, "{0:n0}", item.Kilometers));
-                        __builder2.AddContent(97, "Km ");
-                        __builder2.OpenElement(98, "span");
-                        __builder2.AddAttribute(99, "class", "description-months");
-                        __builder2.AddContent(100, item.Months > 0 ? $" (ou {item.Months} meses)" : "");
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.AddMarkupContent(101, "\r\n                                        ");
-                        __builder2.OpenElement(102, "div");
-                        __builder2.AddAttribute(103, "class", "content-icon");
-                        __builder2.OpenElement(104, "span");
-                        __builder2.AddAttribute(105, "style", "display: flex;justify-content: center;");
-                        __builder2.AddAttribute(106, "class", $"material-symbols-outlined {(openRevisions.Contains(item) ? "icon-minimize" : "icon-plus")}");
-                        __builder2.AddContent(107, openRevisions.Contains(item) ? "minimize" : "add");
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.AddMarkupContent(108, "\r\n                                    ");
+                        content.OpenElement(91, "div");
+                        content.AddAttribute(92, "class", "card-subtitle");
+                        content.OpenElement(93, "h6");
+                        content.AddAttribute(94, "class", "mb-2 text-muted");
+                        content.AddMarkupContent(95, "\r\n                                            Revisão dos ");
+                        content.AddContent(96, string.Format(Helper.Extensions.BrasilCulture, "{0:n0}", item.Kilometers));
+                        content.AddContent(97, "Km ");
+                        content.OpenElement(98, "span");
+                        content.AddAttribute(99, "class", "description-months");
+                        content.AddContent(100, item.Months > 0 ? $" (ou {item.Months} meses)" : "");
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.AddMarkupContent(101, "\r\n                                        ");
+                        content.OpenElement(102, "div");
+                        content.AddAttribute(103, "class", "content-icon");
+                        content.OpenElement(104, "span");
+                        content.AddAttribute(105, "style", "display: flex;justify-content: center;");
+                        content.AddAttribute(106, "class", $"material-symbols-outlined {(openRevisions.Contains(item) ? "icon-minimize" : "icon-plus")}");
+                        content.AddContent(107, openRevisions.Contains(item) ? "minimize" : "add");
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.AddMarkupContent(108, "\r\n                                    ");
 
-                        __builder2.OpenElement(109, "div");
-                        __builder2.AddAttribute(110, "class", "col");
+                        content.OpenElement(109, "div");
+                        content.AddAttribute(110, "class", "col");
                         bool showSimpleBillets = false;
                         bool isDividedPayments = false;/* default */
                         // Same instalment rule as the desktop layout. Keep both in step when
@@ -287,98 +289,98 @@ namespace BraroVo.Pages.Modules
                             showSimpleBillets = (item.FullPrice % item.PartialPrice) == 0;
                         }
 
-                        __builder2.OpenElement(111, "p");
-                        __builder2.AddAttribute(112, "class", "card-text");
-                        __builder2.AddAttribute(113, "style", "margin: 0; margin-top: 12px;");
-                        __builder2.AddMarkupContent(114, "\r\n                                            Valor desta revisão:\r\n");
+                        content.OpenElement(111, "p");
+                        content.AddAttribute(112, "class", "card-text");
+                        content.AddAttribute(113, "style", "margin: 0; margin-top: 12px;");
+                        content.AddMarkupContent(114, "\r\n                                            Valor desta revisão:\r\n");
                         // Same price branching as desktop: zero shows free, null shows
                         // unavailable, anything else shows the amount.
                         if (item.FullPrice == 0)
-                            __builder2.AddMarkupContent(115, "<b>GRATUITA!</b>");
+                            content.AddMarkupContent(115, "<b>GRATUITA!</b>");
                         else if (item.FullPrice == null)
-                            __builder2.AddMarkupContent(116, "<b>Indisponível</b>");
+                            content.AddMarkupContent(116, "<b>Indisponível</b>");
                         else
                         {
-                            __builder2.OpenElement(117, "b");
-                            __builder2.AddContent(118, string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.FullPrice));
-                            __builder2.AddContent(119, " ");
-                            __builder2.AddContent(120, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "sem juros" : "com juros")}");
-                            __builder2.CloseElement();
+                            content.OpenElement(117, "b");
+                            content.AddContent(118, string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.FullPrice));
+                            content.AddContent(119, " ");
+                            content.AddContent(120, !isDividedPayments ? "" : $"ou {string.Format(Helper.Extensions.BrasilCulture, "{0:c2}", item.PartialPrice)} em {item.Parcels} vezes {(showSimpleBillets ? "sem juros" : "com juros")}");
+                            content.CloseElement();
                         }
-                        __builder2.CloseElement();
+                        content.CloseElement();
 
                         if (item.DurationMinutes > 0)
                         {
-                            __builder2.OpenElement(121, "p");
-                            __builder2.AddAttribute(122, "class", "card-text");
-                            __builder2.AddMarkupContent(123, "\r\n                                                Duração: ");
-                            __builder2.OpenElement(124, "b");
+                            content.OpenElement(121, "p");
+                            content.AddAttribute(122, "class", "card-text");
+                            content.AddMarkupContent(123, "\r\n                                                Duração: ");
+                            content.OpenElement(124, "b");
                             // Same hh:mm rule as desktop. Hours wrap past 23.
-                            __builder2.AddContent(125, TimeSpan.FromMinutes(item.DurationMinutes).ToString(@"hh\:mm"));
-                            __builder2.CloseElement();
-                            __builder2.CloseElement();
+                            content.AddContent(125, TimeSpan.FromMinutes(item.DurationMinutes).ToString(@"hh\:mm"));
+                            content.CloseElement();
+                            content.CloseElement();
                         }
 
-                        __builder2.CloseElement();
-                        __builder2.AddMarkupContent(126, "\r\n                                    ");
+                        content.CloseElement();
+                        content.AddMarkupContent(126, "\r\n                                    ");
 
-                        __builder2.OpenElement(127, "div");
-                        __builder2.AddAttribute(128, "class", "col");
-                        __builder2.OpenElement(129, "p");
-                        __builder2.AddAttribute(130, "class", "card-text");
-                        __builder2.AddMarkupContent(131, "\r\n                                            Peças trocadas: ");
-                        __builder2.OpenElement(132, "b");
-                        __builder2.AddContent(133, openRevisions.Contains(item) ? "" : item.ChangedParts.Count.ToString());
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.AddMarkupContent(134, "\r\n                                        ");
-                        __builder2.OpenElement(135, "ul");
-                        __builder2.AddAttribute(136, "class", "content-exchanged-parts");
+                        content.OpenElement(127, "div");
+                        content.AddAttribute(128, "class", "col");
+                        content.OpenElement(129, "p");
+                        content.AddAttribute(130, "class", "card-text");
+                        content.AddMarkupContent(131, "\r\n                                            Peças trocadas: ");
+                        content.OpenElement(132, "b");
+                        content.AddContent(133, openRevisions.Contains(item) ? "" : item.ChangedParts.Count.ToString());
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.AddMarkupContent(134, "\r\n                                        ");
+                        content.OpenElement(135, "ul");
+                        content.AddAttribute(136, "class", "content-exchanged-parts");
                         foreach (var changedPart in item.ChangedParts)
                         {
-                            __builder2.OpenElement(137, "li");
-                            __builder2.AddContent(138, changedPart.Description);
-                            __builder2.AddContent(139, " ");
+                            content.OpenElement(137, "li");
+                            content.AddContent(138, changedPart.Description);
+                            content.AddContent(139, " ");
                             // Same quantity-suffix rule as desktop.
-                            __builder2.AddContent(140, changedPart.Amount <= 1 ? "" : $"(x {changedPart.Amount})");
-                            __builder2.CloseElement();
+                            content.AddContent(140, changedPart.Amount <= 1 ? "" : $"(x {changedPart.Amount})");
+                            content.CloseElement();
                         }
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.AddMarkupContent(141, "\r\n                                    ");
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.AddMarkupContent(141, "\r\n                                    ");
 
-                        __builder2.OpenElement(142, "div");
-                        __builder2.AddAttribute(143, "class", "col");
-                        __builder2.OpenElement(144, "p");
-                        __builder2.AddAttribute(145, "class", "card-text");
-                        __builder2.AddMarkupContent(146, "\r\n                                            Itens inspecionados: ");
-                        __builder2.OpenElement(147, "b");
-                        __builder2.AddContent(148, openRevisions.Contains(item) ? "" : item.Inspections.Count.ToString());
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.AddMarkupContent(149, "\r\n                                        ");
-                        __builder2.OpenElement(150, "ul");
-                        __builder2.AddAttribute(151, "class", "content-exchanged-parts");
+                        content.OpenElement(142, "div");
+                        content.AddAttribute(143, "class", "col");
+                        content.OpenElement(144, "p");
+                        content.AddAttribute(145, "class", "card-text");
+                        content.AddMarkupContent(146, "\r\n                                            Itens inspecionados: ");
+                        content.OpenElement(147, "b");
+                        content.AddContent(148, openRevisions.Contains(item) ? "" : item.Inspections.Count.ToString());
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.AddMarkupContent(149, "\r\n                                        ");
+                        content.OpenElement(150, "ul");
+                        content.AddAttribute(151, "class", "content-exchanged-parts");
                         foreach (var inspection in item.Inspections)
                         {
-                            __builder2.OpenElement(152, "li");
-                            __builder2.AddContent(153, inspection.Description);
-                            __builder2.CloseElement();
+                            content.OpenElement(152, "li");
+                            content.AddContent(153, inspection.Description);
+                            content.CloseElement();
                         }
 
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
-                        __builder2.CloseElement();
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.CloseElement();
+                        content.CloseElement();
                     }
 
-                    __builder2.CloseElement();
-                    __builder2.CloseElement();
-                    __builder2.CloseElement();
+                    content.CloseElement();
+                    content.CloseElement();
+                    content.CloseElement();
                     return;
                 }) // mobile content
                 );
-                __builder.CloseComponent();
+                builder.CloseComponent();
             }
         }
 

@@ -65,91 +65,91 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
     /// adds nothing and the page renders empty. The sequence numbers passed to the builder must
     /// stay fixed per call site, because the diff algorithm matches frames by them across renders.
     /// </summary>
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Every render reads themeState.Platform, so the injected ThemeState must be set before
         // the first render.
-        if (themeState.Platform == BraroVo.Models.Themes.Platform.Mobile)
+        if (themeState.Platform == Platform.Mobile)
         {
-            __builder.AddMarkupContent(0, "<div class=\"content-logo\" b-bcqc3qz7f6><img style=\"max-width: 230px;\" src=\"_content/BraroVo/images/logos/TelteZo_Logo.png\" alt=\"logo\" b-bcqc3qz7f6></div>");
-            __builder.OpenComponent<global::BraroVo.Shared.Layout.BodyPages>(1);
-            __builder.AddComponentParameter(2, "Title", (global::System.String)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(title));
-            __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+            builder.AddMarkupContent(0, "<div class=\"content-logo\" b-bcqc3qz7f6><img style=\"max-width: 230px;\" src=\"_content/BraroVo/images/logos/TelteZo_Logo.png\" alt=\"logo\" b-bcqc3qz7f6></div>");
+            builder.OpenComponent<Shared.Layout.BodyPages>(1);
+            builder.AddComponentParameter(2, "Title", title);
+            builder.AddAttribute(3, "ChildContent", (RenderFragment)(content =>
             {
-                __builder2.OpenElement(4, "div");
-                __builder2.AddAttribute(5, "style", "margin: 0px 20px; overflow-y: auto;min-height: 100vh;");
-                __builder2.AddAttribute(6, "b-bcqc3qz7f6");
-                __builder2.AddMarkupContent(7, "<div class=\"container-pagination\" b-bcqc3qz7f6><p style=\"background-color: #74b30a\" class=\"create-user-pagination\" b-bcqc3qz7f6><span class=\"material-symbols-outlined\" b-bcqc3qz7f6>\r\n                        receipt_long\r\n                    </span></p>\r\n                <p style=\"background-color: #74b30a\" class=\"trace\" b-bcqc3qz7f6></p>\r\n                <p style=\"background-color: #74b30a\" class=\"create-user-pagination circle-pagination-first\" b-bcqc3qz7f6><span class=\"material-symbols-outlined\" b-bcqc3qz7f6>\r\n                        person\r\n                    </span></p>\r\n                <p style=\"background-color: #74b30a\" class=\"trace\" b-bcqc3qz7f6></p>\r\n                <p class=\"create-user-pagination circle-pagination-first\" b-bcqc3qz7f6><span class=\"material-symbols-outlined\" b-bcqc3qz7f6>\r\n                        lock_open\r\n                    </span></p></div>\r\n            ");
-                __builder2.OpenElement(8, "div");
-                __builder2.AddAttribute(9, "style", "margin-bottom: 57px;");
-                __builder2.AddAttribute(10, "b-bcqc3qz7f6");
-                __builder2.OpenElement(11, "div");
-                __builder2.AddAttribute(12, "style", "margin: 25px 0 35px 0;");
-                __builder2.AddAttribute(13, "b-bcqc3qz7f6");
-                __builder2.OpenElement(14, "h6");
-                __builder2.AddAttribute(15, "class", "title-create-user");
-                __builder2.AddAttribute(16, "b-bcqc3qz7f6");
-                __builder2.AddMarkupContent(17, "\r\n                        Digite o código de 6 dígitos enviado por ");
-                __builder2.AddContent(18, sendType);
-                __builder2.AddMarkupContent(19, " para confirmar seu cadastro!\r\n                    ");
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(20, "\r\n                    ");
-                __builder2.OpenElement(21, "p");
-                __builder2.AddAttribute(22, "class", "title-code");
-                __builder2.AddAttribute(23, "b-bcqc3qz7f6");
-                __builder2.AddMarkupContent(24, "\r\n                        O código foi enviado para o ");
+                content.OpenElement(4, "div");
+                content.AddAttribute(5, "style", "margin: 0px 20px; overflow-y: auto;min-height: 100vh;");
+                content.AddAttribute(6, "b-bcqc3qz7f6");
+                content.AddMarkupContent(7, "<div class=\"container-pagination\" b-bcqc3qz7f6><p style=\"background-color: #74b30a\" class=\"create-user-pagination\" b-bcqc3qz7f6><span class=\"material-symbols-outlined\" b-bcqc3qz7f6>\r\n                        receipt_long\r\n                    </span></p>\r\n                <p style=\"background-color: #74b30a\" class=\"trace\" b-bcqc3qz7f6></p>\r\n                <p style=\"background-color: #74b30a\" class=\"create-user-pagination circle-pagination-first\" b-bcqc3qz7f6><span class=\"material-symbols-outlined\" b-bcqc3qz7f6>\r\n                        person\r\n                    </span></p>\r\n                <p style=\"background-color: #74b30a\" class=\"trace\" b-bcqc3qz7f6></p>\r\n                <p class=\"create-user-pagination circle-pagination-first\" b-bcqc3qz7f6><span class=\"material-symbols-outlined\" b-bcqc3qz7f6>\r\n                        lock_open\r\n                    </span></p></div>\r\n            ");
+                content.OpenElement(8, "div");
+                content.AddAttribute(9, "style", "margin-bottom: 57px;");
+                content.AddAttribute(10, "b-bcqc3qz7f6");
+                content.OpenElement(11, "div");
+                content.AddAttribute(12, "style", "margin: 25px 0 35px 0;");
+                content.AddAttribute(13, "b-bcqc3qz7f6");
+                content.OpenElement(14, "h6");
+                content.AddAttribute(15, "class", "title-create-user");
+                content.AddAttribute(16, "b-bcqc3qz7f6");
+                content.AddMarkupContent(17, "\r\n                        Digite o código de 6 dígitos enviado por ");
+                content.AddContent(18, sendType);
+                content.AddMarkupContent(19, " para confirmar seu cadastro!\r\n                    ");
+                content.CloseElement();
+                content.AddMarkupContent(20, "\r\n                    ");
+                content.OpenElement(21, "p");
+                content.AddAttribute(22, "class", "title-code");
+                content.AddAttribute(23, "b-bcqc3qz7f6");
+                content.AddMarkupContent(24, "\r\n                        O código foi enviado para o ");
                 // Only the exact string "Sms" selects the phone label; any other route value,
                 // including a different casing, is shown as an e-mail.
-                __builder2.AddContent(25, sendType == "Sms" ? "número:  " : "e-mail:  ");
-                __builder2.OpenElement(26, "b");
-                __builder2.AddAttribute(27, "style", "font-size: 15px;");
-                __builder2.AddAttribute(28, "b-bcqc3qz7f6");
+                content.AddContent(25, sendType == "Sms" ? "número:  " : "e-mail:  ");
+                content.OpenElement(26, "b");
+                content.AddAttribute(27, "style", "font-size: 15px;");
+                content.AddAttribute(28, "b-bcqc3qz7f6");
                 // The rule here differs from the label above: only the exact string "E-mail" shows
                 // the address, and everything else shows the phone. A route value that is neither
                 // "Sms" nor "E-mail" therefore prints the e-mail label next to the phone number.
                 // This line also dereferences the cascaded user, so it throws when no TrialClient
                 // is cascaded.
-                __builder2.AddContent(29, sendType == "E-mail" ? user.Email : user.Phone);
-                __builder2.CloseElement();
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(30, "\r\n                    ");
-                __builder2.OpenElement(31, "div");
-                __builder2.AddAttribute(32, "style", "display:flex; justify-content:center; margin-bottom:30px");
-                __builder2.AddAttribute(33, "b-bcqc3qz7f6");
+                content.AddContent(29, sendType == "E-mail" ? user.Email : user.Phone);
+                content.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(30, "\r\n                    ");
+                content.OpenElement(31, "div");
+                content.AddAttribute(32, "style", "display:flex; justify-content:center; margin-bottom:30px");
+                content.AddAttribute(33, "b-bcqc3qz7f6");
                 // Six single-character boxes form the code. The oninput handler of each box moves
                 // focus forward once one character is present, and the onkeyup Backspace handler
                 // of each later box moves focus back to the previous box. The first box has no
                 // back handler and the last box has no forward handler.
-                __builder2.OpenElement(34, "input");
-                __builder2.AddAttribute(35, "inputmode", "numeric");
-                __builder2.AddAttribute(36, "maxlength", "1");
-                __builder2.AddAttribute(37, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, (__e) =>
+                content.OpenElement(34, "input");
+                content.AddAttribute(35, "inputmode", "numeric");
+                content.AddAttribute(36, "maxlength", "1");
+                content.AddAttribute(37, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, (e) =>
                         {
-                            return FocusNextInput(__e, input2);
+                            return FocusNextInput(e, input2);
                         }
                     ));
-                __builder2.AddAttribute(38, "class", "input-code-app");
+                content.AddAttribute(38, "class", "input-code-app");
                 // The value is bound through onchange, not oninput, so a field is stored only when
                 // its box loses focus or commits. The oninput handler is used only to move focus.
-                __builder2.AddAttribute(39, "value", field1);
-                __builder2.AddAttribute(40, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder<string>(
-                        this, __value => field1 = __value, field1));
-                __builder2.AddAttribute(41, "b-bcqc3qz7f6");
+                content.AddAttribute(39, "value", field1);
+                content.AddAttribute(40, "onchange", EventCallback.Factory.CreateBinder<string>(
+                        this, value => field1 = value, field1));
+                content.AddAttribute(41, "b-bcqc3qz7f6");
                 // Marks "value" as written by the binder, so the renderer can keep the element
                 // value in step with the field when the field changes from code.
-                __builder2.SetUpdatesAttributeName("value");
-                __builder2.AddElementReferenceCapture(42, (__value) => { input1 = __value; });
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(43, "\r\n                        ");
-                __builder2.OpenElement(44, "input");
-                __builder2.AddAttribute(45, "inputmode", "numeric");
-                __builder2.AddAttribute(46, "maxlength", "1");
-                __builder2.AddAttribute(47, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, (__e) =>
+                content.SetUpdatesAttributeName("value");
+                content.AddElementReferenceCapture(42, (value) => { input1 = value; });
+                content.CloseElement();
+                content.AddMarkupContent(43, "\r\n                        ");
+                content.OpenElement(44, "input");
+                content.AddAttribute(45, "inputmode", "numeric");
+                content.AddAttribute(46, "maxlength", "1");
+                content.AddAttribute(47, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, (e) =>
                         {
-                            return FocusNextInput(__e, input3);
+                            return FocusNextInput(e, input3);
                         }
                     ));
-                __builder2.AddAttribute(48, "onkeyup", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(
+                content.AddAttribute(48, "onkeyup", EventCallback.Factory.Create<KeyboardEventArgs>(
                         this, async (e) =>
                         {
                             if (e.Key == "Backspace")
@@ -158,24 +158,24 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
                             }
                         }
                     ));
-                __builder2.AddAttribute(49, "class", "input-code-app");
-                __builder2.AddAttribute(50, "value", field2);
-                __builder2.AddAttribute(51, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder<string>(
-                        this, __value => field2 = __value, field2));
-                __builder2.AddAttribute(52, "b-bcqc3qz7f6");
-                __builder2.SetUpdatesAttributeName("value");
-                __builder2.AddElementReferenceCapture(53, (__value) => { input2 = __value; });
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(54, "\r\n                        ");
-                __builder2.OpenElement(55, "input");
-                __builder2.AddAttribute(56, "inputmode", "numeric");
-                __builder2.AddAttribute(57, "maxlength", "1");
-                __builder2.AddAttribute(58, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, (__e) =>
+                content.AddAttribute(49, "class", "input-code-app");
+                content.AddAttribute(50, "value", field2);
+                content.AddAttribute(51, "onchange", EventCallback.Factory.CreateBinder<string>(
+                        this, value => field2 = value, field2));
+                content.AddAttribute(52, "b-bcqc3qz7f6");
+                content.SetUpdatesAttributeName("value");
+                content.AddElementReferenceCapture(53, (value) => { input2 = value; });
+                content.CloseElement();
+                content.AddMarkupContent(54, "\r\n                        ");
+                content.OpenElement(55, "input");
+                content.AddAttribute(56, "inputmode", "numeric");
+                content.AddAttribute(57, "maxlength", "1");
+                content.AddAttribute(58, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, (e) =>
                         {
-                            return FocusNextInput(__e, input4);
+                            return FocusNextInput(e, input4);
                         }
                     ));
-                __builder2.AddAttribute(59, "onkeyup", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(
+                content.AddAttribute(59, "onkeyup", EventCallback.Factory.Create<KeyboardEventArgs>(
                         this, async (e) =>
                         {
                             if (e.Key == "Backspace")
@@ -184,24 +184,24 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
                             }
                         }
                     ));
-                __builder2.AddAttribute(60, "class", "input-code-app");
-                __builder2.AddAttribute(61, "value", field3);
-                __builder2.AddAttribute(62, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder<string>(
-                        this, __value => field3 = __value, field3));
-                __builder2.AddAttribute(63, "b-bcqc3qz7f6");
-                __builder2.SetUpdatesAttributeName("value");
-                __builder2.AddElementReferenceCapture(64, (__value) => { input3 = __value; });
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(65, "\r\n                        ");
-                __builder2.OpenElement(66, "input");
-                __builder2.AddAttribute(67, "inputmode", "numeric");
-                __builder2.AddAttribute(68, "maxlength", "1");
-                __builder2.AddAttribute(69, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, (__e) =>
+                content.AddAttribute(60, "class", "input-code-app");
+                content.AddAttribute(61, "value", field3);
+                content.AddAttribute(62, "onchange", EventCallback.Factory.CreateBinder<string>(
+                        this, value => field3 = value, field3));
+                content.AddAttribute(63, "b-bcqc3qz7f6");
+                content.SetUpdatesAttributeName("value");
+                content.AddElementReferenceCapture(64, (value) => { input3 = value; });
+                content.CloseElement();
+                content.AddMarkupContent(65, "\r\n                        ");
+                content.OpenElement(66, "input");
+                content.AddAttribute(67, "inputmode", "numeric");
+                content.AddAttribute(68, "maxlength", "1");
+                content.AddAttribute(69, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, (e) =>
                         {
-                            return FocusNextInput(__e, input5);
+                            return FocusNextInput(e, input5);
                         }
                     ));
-                __builder2.AddAttribute(70, "onkeyup", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(
+                content.AddAttribute(70, "onkeyup", EventCallback.Factory.Create<KeyboardEventArgs>(
                         this, async (e) =>
                         {
                             if (e.Key == "Backspace")
@@ -210,24 +210,24 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
                             }
                         }
                     ));
-                __builder2.AddAttribute(71, "class", "input-code-app");
-                __builder2.AddAttribute(72, "value", field4);
-                __builder2.AddAttribute(73, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder<string>(
-                        this, __value => field4 = __value, field4));
-                __builder2.AddAttribute(74, "b-bcqc3qz7f6");
-                __builder2.SetUpdatesAttributeName("value");
-                __builder2.AddElementReferenceCapture(75, (__value) => { input4 = __value; });
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(76, "\r\n                        ");
-                __builder2.OpenElement(77, "input");
-                __builder2.AddAttribute(78, "inputmode", "numeric");
-                __builder2.AddAttribute(79, "maxlength", "1");
-                __builder2.AddAttribute(80, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, (__e) =>
+                content.AddAttribute(71, "class", "input-code-app");
+                content.AddAttribute(72, "value", field4);
+                content.AddAttribute(73, "onchange", EventCallback.Factory.CreateBinder<string>(
+                        this, value => field4 = value, field4));
+                content.AddAttribute(74, "b-bcqc3qz7f6");
+                content.SetUpdatesAttributeName("value");
+                content.AddElementReferenceCapture(75, (value) => { input4 = value; });
+                content.CloseElement();
+                content.AddMarkupContent(76, "\r\n                        ");
+                content.OpenElement(77, "input");
+                content.AddAttribute(78, "inputmode", "numeric");
+                content.AddAttribute(79, "maxlength", "1");
+                content.AddAttribute(80, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, (e) =>
                         {
-                            return FocusNextInput(__e, input6);
+                            return FocusNextInput(e, input6);
                         }
                     ));
-                __builder2.AddAttribute(81, "onkeyup", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(
+                content.AddAttribute(81, "onkeyup", EventCallback.Factory.Create<KeyboardEventArgs>(
                         this, async (e) =>
                         {
                             if (e.Key == "Backspace")
@@ -236,19 +236,19 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
                             }
                         }
                     ));
-                __builder2.AddAttribute(82, "class", "input-code-app");
-                __builder2.AddAttribute(83, "value", field5);
-                __builder2.AddAttribute(84, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder<string>(
-                        this, __value => field5 = __value, field5));
-                __builder2.AddAttribute(85, "b-bcqc3qz7f6");
-                __builder2.SetUpdatesAttributeName("value");
-                __builder2.AddElementReferenceCapture(86, (__value) => { input5 = __value; });
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(87, "\r\n                        ");
-                __builder2.OpenElement(88, "input");
-                __builder2.AddAttribute(89, "inputmode", "numeric");
-                __builder2.AddAttribute(90, "maxlength", "1");
-                __builder2.AddAttribute(91, "onkeyup", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(
+                content.AddAttribute(82, "class", "input-code-app");
+                content.AddAttribute(83, "value", field5);
+                content.AddAttribute(84, "onchange", EventCallback.Factory.CreateBinder<string>(
+                        this, value => field5 = value, field5));
+                content.AddAttribute(85, "b-bcqc3qz7f6");
+                content.SetUpdatesAttributeName("value");
+                content.AddElementReferenceCapture(86, (value) => { input5 = value; });
+                content.CloseElement();
+                content.AddMarkupContent(87, "\r\n                        ");
+                content.OpenElement(88, "input");
+                content.AddAttribute(89, "inputmode", "numeric");
+                content.AddAttribute(90, "maxlength", "1");
+                content.AddAttribute(91, "onkeyup", EventCallback.Factory.Create<KeyboardEventArgs>(
                         this, async (e) =>
                         {
                             if (e.Key == "Backspace")
@@ -257,99 +257,99 @@ public class CreateUserFourthStep : ComponentBase, IDisposable
                             }
                         }
                     ));
-                __builder2.AddAttribute(92, "class", "input-code-app");
-                __builder2.AddAttribute(93, "value", field6);
-                __builder2.AddAttribute(94, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder<string>(
-                        this, __value => field6 = __value, field6));
-                __builder2.AddAttribute(95, "b-bcqc3qz7f6");
-                __builder2.SetUpdatesAttributeName("value");
-                __builder2.AddElementReferenceCapture(96, (__value) => { input6 = __value; });
-                __builder2.CloseElement();
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(97, "\r\n                    ");
-                __builder2.OpenElement(98, "div");
-                __builder2.AddAttribute(99, "style", "display:flex; justify-content:center");
-                __builder2.AddAttribute(100, "b-bcqc3qz7f6");
-                __builder2.OpenElement(101, "button");
-                __builder2.AddAttribute(102, "class", "btn-success");
-                __builder2.AddAttribute(103, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ConfirmCode));
-                __builder2.AddAttribute(104, "b-bcqc3qz7f6");
-                __builder2.AddContent(105, "Confirmar");
-                __builder2.CloseElement();
-                __builder2.CloseElement();
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(106, "\r\n\r\n                ");
-                __builder2.OpenElement(107, "div");
-                __builder2.AddAttribute(108, "class", "container-btn-create-user");
-                __builder2.AddAttribute(109, "b-bcqc3qz7f6");
-                __builder2.OpenElement(110, "p");
-                __builder2.AddAttribute(111, "class", "title-code");
-                __builder2.AddAttribute(112, "b-bcqc3qz7f6");
-                __builder2.AddMarkupContent(113, "Não recebeu o código? Tente novamente em ");
+                content.AddAttribute(92, "class", "input-code-app");
+                content.AddAttribute(93, "value", field6);
+                content.AddAttribute(94, "onchange", EventCallback.Factory.CreateBinder<string>(
+                        this, value => field6 = value, field6));
+                content.AddAttribute(95, "b-bcqc3qz7f6");
+                content.SetUpdatesAttributeName("value");
+                content.AddElementReferenceCapture(96, (value) => { input6 = value; });
+                content.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(97, "\r\n                    ");
+                content.OpenElement(98, "div");
+                content.AddAttribute(99, "style", "display:flex; justify-content:center");
+                content.AddAttribute(100, "b-bcqc3qz7f6");
+                content.OpenElement(101, "button");
+                content.AddAttribute(102, "class", "btn-success");
+                content.AddAttribute(103, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ConfirmCode));
+                content.AddAttribute(104, "b-bcqc3qz7f6");
+                content.AddContent(105, "Confirmar");
+                content.CloseElement();
+                content.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(106, "\r\n\r\n                ");
+                content.OpenElement(107, "div");
+                content.AddAttribute(108, "class", "container-btn-create-user");
+                content.AddAttribute(109, "b-bcqc3qz7f6");
+                content.OpenElement(110, "p");
+                content.AddAttribute(111, "class", "title-code");
+                content.AddAttribute(112, "b-bcqc3qz7f6");
+                content.AddMarkupContent(113, "Não recebeu o código? Tente novamente em ");
                 // counter is a nullable int; once it becomes null, both / and % give null and the
                 // format writes an empty value for each part. The text then reads "Tente novamente
                 // em :" with nothing around the colon. Example: 180 shows "3:00" and 65 shows
                 // "1:05".
-                __builder2.AddContent(114, string.Format("{0:0}:{1:00}", counter / 60, counter % 60));
-                __builder2.CloseElement();
+                content.AddContent(114, string.Format("{0:0}:{1:00}", counter / 60, counter % 60));
+                content.CloseElement();
                 // While disabled equals "disabled", both resend buttons carry the HTML disabled
                 // attribute. After the countdown ends and the field is cleared, the other branch
                 // renders clickable buttons.
                 if (disabled == "disabled")
                 {
-                    __builder2.OpenElement(115, "button");
-                    __builder2.AddAttribute(116, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ResendEmail));
-                    __builder2.AddAttribute(117, "class", "btn-create-user btn-create-user-web " + (disabled));
-                    __builder2.AddAttribute(118, "disabled");
-                    __builder2.AddAttribute(119, "b-bcqc3qz7f6");
-                    __builder2.AddContent(120, "Reenviar por e-mail");
-                    __builder2.CloseElement();
+                    content.OpenElement(115, "button");
+                    content.AddAttribute(116, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ResendEmail));
+                    content.AddAttribute(117, "class", "btn-create-user btn-create-user-web " + (disabled));
+                    content.AddAttribute(118, "disabled");
+                    content.AddAttribute(119, "b-bcqc3qz7f6");
+                    content.AddContent(120, "Reenviar por e-mail");
+                    content.CloseElement();
                 }
                 else
                 {
-                    __builder2.OpenElement(121, "button");
-                    __builder2.AddAttribute(122, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ResendEmail));
-                    __builder2.AddAttribute(123, "class", "btn-create-user btn-create-user-web");
-                    __builder2.AddAttribute(124, "b-bcqc3qz7f6");
-                    __builder2.AddContent(125, "Reenviar por e-mail");
-                    __builder2.CloseElement();
+                    content.OpenElement(121, "button");
+                    content.AddAttribute(122, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ResendEmail));
+                    content.AddAttribute(123, "class", "btn-create-user btn-create-user-web");
+                    content.AddAttribute(124, "b-bcqc3qz7f6");
+                    content.AddContent(125, "Reenviar por e-mail");
+                    content.CloseElement();
                 }
                 if (disabled == "disabled")
                 {
-                    __builder2.OpenElement(126, "button");
-                    __builder2.AddAttribute(127, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ResendSms));
-                    __builder2.AddAttribute(128, "class", "btn-create-user btn-create-user-web " + (disabled));
-                    __builder2.AddAttribute(129, "disabled");
-                    __builder2.AddAttribute(130, "b-bcqc3qz7f6");
-                    __builder2.AddContent(131, "Reenviar por sms");
-                    __builder2.CloseElement();
+                    content.OpenElement(126, "button");
+                    content.AddAttribute(127, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ResendSms));
+                    content.AddAttribute(128, "class", "btn-create-user btn-create-user-web " + (disabled));
+                    content.AddAttribute(129, "disabled");
+                    content.AddAttribute(130, "b-bcqc3qz7f6");
+                    content.AddContent(131, "Reenviar por sms");
+                    content.CloseElement();
                 }
                 else
                 {
-                    __builder2.OpenElement(132, "button");
-                    __builder2.AddAttribute(133, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ResendSms));
-                    __builder2.AddAttribute(134, "class", "btn-create-user btn-create-user-web " + (disabled));
-                    __builder2.AddAttribute(135, "b-bcqc3qz7f6");
-                    __builder2.AddContent(136, "Reenviar por sms");
-                    __builder2.CloseElement();
+                    content.OpenElement(132, "button");
+                    content.AddAttribute(133, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ResendSms));
+                    content.AddAttribute(134, "class", "btn-create-user btn-create-user-web " + (disabled));
+                    content.AddAttribute(135, "b-bcqc3qz7f6");
+                    content.AddContent(136, "Reenviar por sms");
+                    content.CloseElement();
                 }
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(137, "\r\n                ");
-                __builder2.OpenElement(138, "div");
-                __builder2.AddAttribute(139, "style", "display: flex; justify-content: center; margin-top: 35px;");
-                __builder2.AddAttribute(140, "b-bcqc3qz7f6");
-                __builder2.OpenElement(141, "div");
-                __builder2.AddAttribute(142, "style", "display: flex;color: #FF5601;font-weight: 500;");
-                __builder2.AddAttribute(143, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HelpDesk));
-                __builder2.AddAttribute(144, "b-bcqc3qz7f6");
-                __builder2.AddMarkupContent(145, "<span class=\"material-symbols-outlined icon-help-desk\" b-bcqc3qz7f6>contact_support</span>\r\n                        ");
-                __builder2.AddMarkupContent(146, "<h6 style=\"display: flex;margin: 2px 0 0;\" b-bcqc3qz7f6><u b-bcqc3qz7f6>Precisa de ajuda?</u></h6>");
-                __builder2.CloseElement();
-                __builder2.CloseElement();
-                __builder2.CloseElement();
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(137, "\r\n                ");
+                content.OpenElement(138, "div");
+                content.AddAttribute(139, "style", "display: flex; justify-content: center; margin-top: 35px;");
+                content.AddAttribute(140, "b-bcqc3qz7f6");
+                content.OpenElement(141, "div");
+                content.AddAttribute(142, "style", "display: flex;color: #FF5601;font-weight: 500;");
+                content.AddAttribute(143, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, HelpDesk));
+                content.AddAttribute(144, "b-bcqc3qz7f6");
+                content.AddMarkupContent(145, "<span class=\"material-symbols-outlined icon-help-desk\" b-bcqc3qz7f6>contact_support</span>\r\n                        ");
+                content.AddMarkupContent(146, "<h6 style=\"display: flex;margin: 2px 0 0;\" b-bcqc3qz7f6><u b-bcqc3qz7f6>Precisa de ajuda?</u></h6>");
+                content.CloseElement();
+                content.CloseElement();
+                content.CloseElement();
+                content.CloseElement();
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
     }
 

@@ -103,15 +103,15 @@ public class CreateUserSecondStep : ComponentBase
     /// Renders nothing unless the theme platform is Mobile. On any other platform the page is left
     /// empty.
     /// </summary>
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         if (themeState.Platform == Models.Themes.Platform.Mobile)
         {
-            __builder.AddMarkupContent(0, LogoMarkup);
-            __builder.OpenComponent<BodyPages>(1);
-            __builder.AddComponentParameter(2, "Title", title);
-            __builder.AddAttribute(3, "ChildContent", (RenderFragment)BuildBody);
-            __builder.CloseComponent();
+            builder.AddMarkupContent(0, LogoMarkup);
+            builder.OpenComponent<BodyPages>(1);
+            builder.AddComponentParameter(2, "Title", title);
+            builder.AddAttribute(3, "ChildContent", (RenderFragment)BuildBody);
+            builder.CloseComponent();
         }
     }
 
