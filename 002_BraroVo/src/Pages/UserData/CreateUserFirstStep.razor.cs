@@ -134,15 +134,15 @@ namespace BraroVo.Pages.UserData
 
             // documento
             AddInputLabel(builder, 9, DocumentMask, requeridCPF, 18, "Insira seu CPF ou CNPJ*",
-                EventCallback.Factory.Create(this, new Func<Task>(validDocument)),
+                EventCallback.Factory.Create(this, validDocument),
                 "CPF ou CNPJ inválido. Tente novamente.", user.Document,
-                EventCallback.Factory.Create<string>(this, new Action<string>(CpfChanged)));
+                EventCallback.Factory.Create<string>(this, CpfChanged));
 
             // nome
             AddInputLabel(builder, 10, null, requeridName, 50, "Digite seu Nome Completo*",
-                EventCallback.Factory.Create(this, new Action(validName)),
+                EventCallback.Factory.Create(this, validName),
                 "O campo nome é obrigatório. Verifique a digitação.", user.Name,
-                EventCallback.Factory.Create<string>(this, new Action<string>(value => user.Name = value)));
+                EventCallback.Factory.Create<string>(this, value => user.Name = value));
 
             // segmento
             builder.OpenElement(11, "div");
@@ -152,7 +152,7 @@ namespace BraroVo.Pages.UserData
             // The first option has the value "0", so a segment id of 0 means nothing was chosen
             // yet, while null means the select was never touched.
             builder.AddAttribute(15, "value", BindConverter.FormatValue(user.SegmentId));
-            builder.AddAttribute(16, "onchange", EventCallback.Factory.CreateBinder(this, new Action<int?>(value => user.SegmentId = value), user.SegmentId));
+            builder.AddAttribute(16, "onchange", EventCallback.Factory.CreateBinder(this, value => user.SegmentId = value, user.SegmentId));
             builder.SetUpdatesAttributeName("value");
             builder.OpenElement(17, "option");
             builder.AddAttribute(18, "selected");
@@ -185,9 +185,9 @@ namespace BraroVo.Pages.UserData
                 builder.AddAttribute(32, "placeholder", "Descreva seu segmento");
                 // The binder writes the value on change, while onblur runs the check, so the check
                 // sees the value typed before the field lost focus.
-                builder.AddAttribute(33, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, new Action(validSegmentObservation)));
+                builder.AddAttribute(33, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, validSegmentObservation));
                 builder.AddAttribute(34, "value", BindConverter.FormatValue(user.SegmentObservation));
-                builder.AddAttribute(35, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string>(value => user.SegmentObservation = value), user.SegmentObservation));
+                builder.AddAttribute(35, "onchange", EventCallback.Factory.CreateBinder(this, value => user.SegmentObservation = value, user.SegmentObservation));
                 builder.SetUpdatesAttributeName("value");
                 builder.CloseElement();
 
@@ -201,9 +201,9 @@ namespace BraroVo.Pages.UserData
 
             // telefone
             AddInputLabel(builder, 40, PhoneMask, requeridPhone, 20, "Digite seu Telefone*",
-                EventCallback.Factory.Create(this, new Action(validPhone)),
+                EventCallback.Factory.Create(this, validPhone),
                 "O campo telefone é obrigatório. Verifique a digitação.", user.Phone,
-                EventCallback.Factory.Create<string>(this, new Action<string>(value => user.Phone = value)));
+                EventCallback.Factory.Create<string>(this, value => user.Phone = value));
 
             // cep e número
             builder.OpenElement(41, "div");
@@ -213,18 +213,18 @@ namespace BraroVo.Pages.UserData
             // The masked form "12345-678" is 9 characters, which getCep and the address block
             // below both require.
             AddInputLabel(builder, 45, CepMask, requeridCEP, 9, "Digite seu CEP*",
-                EventCallback.Factory.Create(this, new Func<Task>(getCep)),
+                EventCallback.Factory.Create(this, getCep),
                 "O campo CEP é obrigatório. Verifique a digitação.", user.Cep,
-                EventCallback.Factory.Create<string>(this, new Action<string>(value => user.Cep = value)));
+                EventCallback.Factory.Create<string>(this, value => user.Cep = value));
             builder.CloseElement();
             builder.OpenElement(46, "div");
             // The number field shares validAddress with the street and neighborhood fields, so
             // leaving it runs the whole address check; with no text or flag passed, the component
             // shows its own defaults.
             AddInputLabel(builder, 47, null, null, 5, "N°",
-                EventCallback.Factory.Create(this, new Action(validAddress)),
+                EventCallback.Factory.Create(this, validAddress),
                 null, user.Number,
-                EventCallback.Factory.Create<string>(this, new Action<string>(value => user.Number = value)));
+                EventCallback.Factory.Create<string>(this, value => user.Number = value));
             builder.CloseElement();
             builder.CloseElement();
 
@@ -241,7 +241,7 @@ namespace BraroVo.Pages.UserData
                 // selectedState is local to the page and not stored on the user; it only narrows
                 // the city list and is filled in by getCep from the looked-up city.
                 builder.AddAttribute(52, "value", BindConverter.FormatValue(selectedState));
-                builder.AddAttribute(53, "onchange", EventCallback.Factory.CreateBinder(this, new Action<int>(value => selectedState = value), selectedState));
+                builder.AddAttribute(53, "onchange", EventCallback.Factory.CreateBinder(this, value => selectedState = value, selectedState));
                 builder.SetUpdatesAttributeName("value");
                 builder.OpenElement(54, "option");
                 builder.AddAttribute(55, "selected");
@@ -260,7 +260,7 @@ namespace BraroVo.Pages.UserData
                 builder.OpenElement(61, "select");
                 builder.AddAttribute(62, "style", "background-color: #FFA723; text-transform: inherit;");
                 builder.AddAttribute(63, "value", BindConverter.FormatValue(user.CityId));
-                builder.AddAttribute(64, "onchange", EventCallback.Factory.CreateBinder(this, new Action<int?>(value => user.CityId = value), user.CityId));
+                builder.AddAttribute(64, "onchange", EventCallback.Factory.CreateBinder(this, value => user.CityId = value, user.CityId));
                 builder.SetUpdatesAttributeName("value");
                 builder.OpenElement(65, "option");
                 builder.AddAttribute(66, "selected");
@@ -292,9 +292,9 @@ namespace BraroVo.Pages.UserData
                 builder.AddAttribute(79, "class", "input-field-edit " + (requeridAddess == "visible" ? "requerid-input" : ""));
                 builder.AddAttribute(80, "maxlength", "250");
                 builder.AddAttribute(81, "placeholder", "Endereço");
-                builder.AddAttribute(82, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, new Action(validAddress)));
+                builder.AddAttribute(82, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, validAddress));
                 builder.AddAttribute(83, "value", BindConverter.FormatValue(user.Address));
-                builder.AddAttribute(84, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string>(value => user.Address = value), user.Address));
+                builder.AddAttribute(84, "onchange", EventCallback.Factory.CreateBinder(this, value => user.Address = value, user.Address));
                 builder.SetUpdatesAttributeName("value");
                 builder.CloseElement();
                 builder.CloseElement();
@@ -302,9 +302,9 @@ namespace BraroVo.Pages.UserData
                 builder.OpenElement(85, "input");
                 builder.AddAttribute(86, "class", "input-field-edit " + (requeridAddess == "visible" ? "requerid-input" : ""));
                 builder.AddAttribute(87, "placeholder", "Bairro");
-                builder.AddAttribute(88, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, new Action(validAddress)));
+                builder.AddAttribute(88, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, validAddress));
                 builder.AddAttribute(89, "value", BindConverter.FormatValue(user.Neighborhood));
-                builder.AddAttribute(90, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string>(value => user.Neighborhood = value), user.Neighborhood));
+                builder.AddAttribute(90, "onchange", EventCallback.Factory.CreateBinder(this, value => user.Neighborhood = value, user.Neighborhood));
                 builder.SetUpdatesAttributeName("value");
                 builder.CloseElement();
 
@@ -323,7 +323,7 @@ namespace BraroVo.Pages.UserData
             builder.OpenElement(97, "button");
             // The button does not submit an HTML form; ToSecondStep validates every field and
             // navigates only when all pass.
-            builder.AddAttribute(98, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ToSecondStep)));
+            builder.AddAttribute(98, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToSecondStep));
             builder.AddContent(99, "Avançar");
             builder.CloseElement();
             builder.CloseElement();
@@ -338,7 +338,7 @@ namespace BraroVo.Pages.UserData
             builder.AddAttribute(102, "style", "display: flex; justify-content:center; margin-top: 35px;");
             builder.OpenElement(103, "div");
             builder.AddAttribute(104, "style", "display: flex;color: #FF5601;font-weight: 500;");
-            builder.AddAttribute(105, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(HelpDesk)));
+            builder.AddAttribute(105, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, HelpDesk));
             builder.AddMarkupContent(106, "<span class=\"material-symbols-outlined icon-help-desk\">contact_support</span>");
             builder.AddMarkupContent(107, "<h6 style=\"display: flex;margin: 2px 0 0;\"><u>Precisa de ajuda?</u></h6>");
             builder.CloseElement();
