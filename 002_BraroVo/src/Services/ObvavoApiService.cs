@@ -156,13 +156,11 @@ namespace BraroVo.Services
 
         public async Task<MercadoLivreResult> GetMercadoLivre(string search)
         {
-            var client = _httpClient;
+            var escapedSearch = Uri.EscapeDataString(search);
 
-            var content = Uri.EscapeDataString(search);
+            var request = GetRequest($"api/v4/mercadolivre?search={escapedSearch}&key={await GetToken()}", HttpMethod.Get);
 
-            var request = GetRequest($"api/v4/mercadolivre?search={content}&key={await GetToken()}", HttpMethod.Get);
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var resultJSON = await response.Content.ReadAsStringAsync();
 
@@ -186,7 +184,6 @@ namespace BraroVo.Services
 
         public async Task<string> GetUserToken(string username, string password)
         {
-            var client = _httpClient;
             // The credentials travel form-encoded in the body, so the password stays out of the
             // address and of the logs that keep it.
             var content = new FormUrlEncodedContent(new Dictionary<string, string> { ["username"] = username, ["password"] = password });
@@ -194,7 +191,7 @@ namespace BraroVo.Services
             var request = GetRequest("api/v4/GetUserToken", HttpMethod.Post);
             request.Content = content;
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var token = await response.Content.ReadAsStringAsync();
 
@@ -203,11 +200,9 @@ namespace BraroVo.Services
 
         public async Task<(bool, string)> GetUserTokenWithUsername(string username, string name)
         {
-            var client = _httpClient;
-
             var requestMessage = GetRequest($"api/v4/GetUserToken/Username?username={Uri.EscapeDataString(username)}&name={Uri.EscapeDataString(name)}");
            
-            var response = await client.SendAsync(requestMessage);
+            var response = await _httpClient.SendAsync(requestMessage);
 
             // A 201 Created status is what marks this as a first-time user; any other status,
             // errors included, is reported as an existing user. The body is returned as the token
@@ -221,10 +216,9 @@ namespace BraroVo.Services
 
         public async Task<Ipva> GetIpva(string plate)
         {
-            var client = _httpClient;
             var request = GetRequest($"api/v4/ipva?plate={plate}&key={await GetToken()}", HttpMethod.Get);
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var resultJSON = await response.Content.ReadAsStringAsync();
 
@@ -236,28 +230,24 @@ namespace BraroVo.Services
 
         public async Task<VehicleData> GetVehicleData(int versionId)
         {
-            var client = _httpClient;
-
             var request = GetRequest($"api/v4/VehicleData?versionId={versionId}&key={await GetToken()}", HttpMethod.Get);
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
-            var token = await response.Content.ReadAsStringAsync();
+            var stringResponse = await response.Content.ReadAsStringAsync();
 
-            var result = JsonSerializer.Deserialize<VehicleData>(token, _options);
+            var result = JsonSerializer.Deserialize<VehicleData>(stringResponse, _options);
 
             return result;
         }
 
         public async Task<VehicleAccessToken> GetVehicleToken(int versionId, int year)
         {
-            var client = _httpClient;
+            var query = $"year={year}&versionId={versionId}";
 
-            var content = $"year={year}&versionId={versionId}";
+            var request = GetRequest($"api/v4/VehicleToken?{query}&key={await GetToken()}");
 
-            var request = GetRequest($"api/v4/VehicleToken?{content}&key={await GetToken()}");
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var vehicleToken = JsonSerializer.Deserialize<VehicleAccessToken>(stringResponse, _options);
@@ -281,13 +271,11 @@ namespace BraroVo.Services
 
         public async Task<FipeData> GetFipeData(string fipeId, int year, int fuelId, bool prediction)
         {
-            var client = _httpClient;
+            var query = $"year={year}&fipeId={fipeId}&fuel={fuelId}&prediction={prediction}";
 
-            var content = $"year={year}&fipeId={fipeId}&fuel={fuelId}&prediction={prediction}";
+            var request = GetRequest($"api/v4/Fipe/data?{query}&key={await GetToken()}");
 
-            var request = GetRequest($"api/v4/Fipe/data?{content}&key={await GetToken()}");
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var fipeData = JsonSerializer.Deserialize<FipeData>(stringResponse, _options);
@@ -297,44 +285,39 @@ namespace BraroVo.Services
 
         public async Task<bool> GetHasGenuineParts(int versionId, int year)
         {
-            var client = _httpClient;
+            var query = $"versionid={versionId}&year={year}";
 
-            var content = $"versionid={versionId}&year={year}";
+            var request = GetRequest($"api/v4/HasAssociatedParts/genuine?{query}&key={await GetToken()}");
 
-            var request = GetRequest($"api/v4/HasAssociatedParts/genuine?{content}&key={await GetToken()}");
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             // The body must be a bare JSON true or false; anything else throws from Deserialize.
-            var fipeData = JsonSerializer.Deserialize<bool>(stringResponse, _options);
+            var hasGenuineParts = JsonSerializer.Deserialize<bool>(stringResponse, _options);
 
-            return fipeData;
+            return hasGenuineParts;
         }
 
         public async Task<bool> GetHasAftermarketParts(int fipeId, int year)
         {
-            var client = _httpClient;
+            var query = $"fipeId={fipeId}&year={year}";
 
-            var content = $"fipeId={fipeId}&year={year}";
+            var request = GetRequest($"api/v4/HasAssociatedParts/aftermarket?{query}&key={await GetToken()}");
 
-            var request = GetRequest($"api/v4/HasAssociatedParts/aftermarket?{content}&key={await GetToken()}");
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
-            var basicPackWithPicture = JsonSerializer.Deserialize<bool>(stringResponse, _options);
+            var hasAftermarketParts = JsonSerializer.Deserialize<bool>(stringResponse, _options);
 
-            return basicPackWithPicture;
+            return hasAftermarketParts;
         }
 
         public async Task<BasicPackWithPicture> GetBasicPackWithPictures(int fipeId, int year)
         {
-            var client = _httpClient;
-            var content = $"fipeId={fipeId}&year={year}";
-            var request = GetRequest($"api/v3/basicPack/PictureByFipe?{content}&key={await GetToken()}");
+            var query = $"fipeId={fipeId}&year={year}";
+            var request = GetRequest($"api/v3/basicPack/PictureByFipe?{query}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var basicPackWithPicture = JsonSerializer.Deserialize<BasicPackWithPicture>(stringResponse, _options);
@@ -344,11 +327,10 @@ namespace BraroVo.Services
 
         public async Task<Models.ObvavoApi.Revision[]> GetRevisionPlans(int versionId, int year)
         {
-            var client = _httpClient;
-            var content = $"year={year}&versionId={versionId}";
-            var request = GetRequest($"api/v4/revisionPlan?{content}&key={await GetToken()}");
+            var query = $"year={year}&versionId={versionId}";
+            var request = GetRequest($"api/v4/revisionPlan?{query}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var revisionPlans = JsonSerializer.Deserialize<Models.ObvavoApi.Revision[]>(stringResponse, _options);
@@ -359,11 +341,10 @@ namespace BraroVo.Services
 
         public async Task<Nicknames> GetNicknames(string vehicleToken, int setId)
         {
-            var client = _httpClient;
-            var content = $"vehicleToken={vehicleToken}&setId={setId}";
-            var request = GetRequest($"api/v4/Nicknames?{content}&key={await GetToken()}");
+            var query = $"vehicleToken={vehicleToken}&setId={setId}";
+            var request = GetRequest($"api/v4/Nicknames?{query}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var nicknames = JsonSerializer.Deserialize<Nicknames>(stringResponse, _options);
@@ -373,10 +354,9 @@ namespace BraroVo.Services
 
         public async Task<SummaryData> GetSummaryByFipe(int fipeId)
         {
-            var client = _httpClient;
             var request = GetRequest($"api/v4/Summary/byfipe?fipeId={fipeId}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var summaryData = JsonSerializer.Deserialize<SummaryData>(stringResponse, _options);
@@ -386,14 +366,12 @@ namespace BraroVo.Services
 
         public async Task<NicknameMatchs> SearchParts(string vehicleToken, string search)
         {
-            var client = _httpClient;
-
             // search is the only free-text lookup value encoded here; WebUtility.UrlEncode turns
             // spaces into + and escapes reserved characters.
             var request = GetRequest($"api/v4/searchparts?vehicleToken={vehicleToken}&key={await GetToken()}&search={WebUtility.UrlEncode(search)}");
 
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var nicknameMatchs = JsonSerializer.Deserialize<NicknameMatchs>(stringResponse, _options);
@@ -403,13 +381,11 @@ namespace BraroVo.Services
 
         public async Task<Equipments> GetEquipments(string fipeId, int year)
         {
-            var client = _httpClient;
+            var query = $"fipeId={fipeId}&year={year}";
 
-            var content = $"fipeId={fipeId}&year={year}";
+            var request = GetRequest($"api/v4/Equipments?{query}&key={await GetToken()}");
 
-            var request = GetRequest($"api/v4/Equipments?{content}&key={await GetToken()}");
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var equipments = JsonSerializer.Deserialize<Equipments>(stringResponse, _options);
@@ -419,11 +395,10 @@ namespace BraroVo.Services
 
         public async Task<TechnicalSpecs> GetTechnicalSpecs(string plate)
         {
-            var client = _httpClient;
-            var content = $"plate={plate}";
-            var request = GetRequest($"api/v4/TechnicalSpecs/byplate?{content}&key={await GetToken()}");
+            var query = $"plate={plate}";
+            var request = GetRequest($"api/v4/TechnicalSpecs/byplate?{query}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var technicalSpecs = JsonSerializer.Deserialize<TechnicalSpecs>(stringResponse, _options);
@@ -433,11 +408,10 @@ namespace BraroVo.Services
 
         public async Task<BasicPack> GetBasicPackByVersionId(int versionId, int year)
         {
-            var client = _httpClient;
-            var content = $"versionId={versionId}&year={year}";
-            var request = GetRequest($"api/v4/basicPack/byVersionId?{content}&key={await GetToken()}");
+            var query = $"versionId={versionId}&year={year}";
+            var request = GetRequest($"api/v4/basicPack/byVersionId?{query}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var basicPackByVersionId = JsonSerializer.Deserialize<BasicPack>(stringResponse, _options);
@@ -447,11 +421,10 @@ namespace BraroVo.Services
 
         public async Task<AftermarketParts> GetAftermarketParts(string vehicleToken, int nicknameId)
         {
-            var client = _httpClient;
-            var content = $"vehicleToken={vehicleToken}&nicknameId={nicknameId}";
-            var request = GetRequest($"api/v4/AftermarketParts/allmakers?{content}&key={await GetToken()}");
+            var query = $"vehicleToken={vehicleToken}&nicknameId={nicknameId}";
+            var request = GetRequest($"api/v4/AftermarketParts/allmakers?{query}&key={await GetToken()}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var aftermarketParts = JsonSerializer.Deserialize<AftermarketParts>(stringResponse, _options);
@@ -461,13 +434,11 @@ namespace BraroVo.Services
 
         public async Task<PlateData> GetPlateDataByPlate(string plate)
         {
-            var client = _httpClient;
+            var query = $"plate={plate}";
 
-            var content = $"plate={plate}";
+            var request = GetRequest($"api/v4/vehicleinfo/byplate?{query}&key={await GetToken()}");
 
-            var request = GetRequest($"api/v4/vehicleinfo/byplate?{content}&key={await GetToken()}");
-
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
             // Only this lookup turns 401 and 403 into an exception so that callers can tell an
             // auth failure from missing data; other errors fall through to deserializing the body.
             if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.Forbidden)
@@ -481,10 +452,9 @@ namespace BraroVo.Services
 
         public async Task<Recall[]> GetRecallsByPlate(string plate)
         {
-            var client = _httpClient;
-            var content = $"plate={plate}";
-            var request = GetRequest($"api/v4/recalls/byplate?{content}&key={await GetToken()}");
-            var response = await client.SendAsync(request);
+            var query = $"plate={plate}";
+            var request = GetRequest($"api/v4/recalls/byplate?{query}&key={await GetToken()}");
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var recalls = JsonSerializer.Deserialize<Recall[]>(stringResponse, _options);
@@ -494,11 +464,9 @@ namespace BraroVo.Services
 
         public async Task<PlateData> GetPlateDataByChassis(string chassis)
         {
-            var client = _httpClient;
-
-            var content = $"chassis={chassis}";
-            var request = GetRequest($"api/v4/vehicleinfo/bychassis?{content}&key={await GetToken()}");
-            var response = await client.SendAsync(request);
+            var query = $"chassis={chassis}";
+            var request = GetRequest($"api/v4/vehicleinfo/bychassis?{query}&key={await GetToken()}");
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var plateData = JsonSerializer.Deserialize<PlateData>(stringResponse, _options);
@@ -508,11 +476,9 @@ namespace BraroVo.Services
 
         public async Task<bool> IsDefaultVersion(int versionId)
         {
-            var client = _httpClient;
-
             var request = GetRequest($"api/v4/IsDefaultVersion?key={await GetToken()}&versionId={versionId}");
 
-            var response = await client.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
             var stringResponse = await response.Content.ReadAsStringAsync();
             var value = JsonSerializer.Deserialize<bool>(stringResponse, _options);
@@ -524,10 +490,9 @@ namespace BraroVo.Services
         {
             var postJson = JsonSerializer.Serialize(feedBack);
 
-            var client = _httpClient;
             // Fire and forget on the result: the response is neither read nor checked, so a failed
             // feedback post goes unnoticed.
-            await client.PostAsync($"api/teltezo/feedback?key={await GetToken()}", new StringContent(postJson, Encoding.UTF8, "application/json"));
+            await _httpClient.PostAsync($"api/teltezo/feedback?key={await GetToken()}", new StringContent(postJson, Encoding.UTF8, "application/json"));
         }
 
         public async Task<string> GetNextBudgetNumber()
@@ -602,10 +567,10 @@ namespace BraroVo.Services
 
             var response = await _httpClient.SendAsync(request);
 
-            var value = await response.Content.ReadAsStringAsync();
+            var stringResponse = await response.Content.ReadAsStringAsync();
 
-            Console.WriteLine(value);
-            var revision = JsonSerializer.Deserialize<Models.BudgetingModels.Revision>(value, _options);
+            Console.WriteLine(stringResponse);
+            var revision = JsonSerializer.Deserialize<Models.BudgetingModels.Revision>(stringResponse, _options);
             return revision;
 
         }
@@ -908,9 +873,9 @@ namespace BraroVo.Services
             var response = await _httpClient.SendAsync(GetRequest("/api/teltezo/segment"));
 
             var stringResponse = await response.Content.ReadAsStringAsync();
-            var titles = JsonSerializer.Deserialize<List<Segment>>(stringResponse, _options);
+            var segments = JsonSerializer.Deserialize<List<Segment>>(stringResponse, _options);
 
-            return titles;
+            return segments;
         }    
 
         public async Task<User> GetInvoices(int year, int month)
