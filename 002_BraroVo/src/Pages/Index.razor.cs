@@ -181,10 +181,9 @@ public class Index : ComponentBase
     {
         navigator.NavigateTo("/history", false, false);
         SearchStatus.CurrentPage = Page.History;
-        var applicationVersion = info.Version; ;
         // The analytic detail is a JSON string built from an anonymous object. ActionTypeId 3 is
         // the same id used for successful searches below.
-        await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "home", link = "search_history", version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 3 });
+        await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "home", link = "search_history", version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 3 });
         await js.UpdateMasks();
         Layout.Refresh();
     }
@@ -302,7 +301,6 @@ public class Index : ComponentBase
         success = false;
         searchTerm = parameter;
         SearchStatus.CurrentPage = Page.Index;
-        int result = parameter.Length;
         await executeSearch();
         await js.UpdateMasks();
     }
@@ -321,8 +319,7 @@ public class Index : ComponentBase
         {
             popup.Open("Atenção!", "Para acessar os módulos, é necessario inserir a placa ou chassi do veículo, no campo de pesquisa acima.", "", "warning");
             firebase.Log("", "search_wrong_empty_field", "method");
-            var applicationVersion = info.Version;
-            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrongEmptyField", version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrongEmptyField", version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
             SearchStatus.CurrentPage = Page.Index;
             StateHasChanged();
             await js.HideLoading();
@@ -346,8 +343,7 @@ public class Index : ComponentBase
             {
                 popup.Open("Atenção!", "Placa inválida.", "Por favor, verifique a informação digitada e tente novamente", "warning");
                 SearchStatus.CurrentPage = Page.Index;
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "invalid_plate", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "invalid_plate", input = searchTerm, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
                 StateHasChanged();
                 await js.HideLoading();
                 return;
@@ -375,8 +371,7 @@ public class Index : ComponentBase
                 SearchStatus.CurrentPage = Page.VehicleInfo;
                 SearchStatus.Success = true;
                 firebase.Log(searchTerm, "search_initial_screen", "method");
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = tempPlate, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 3 });
+                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = tempPlate, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 3 });
                 await VehicleSearchedSuccess.InvokeAsync();
                 StateHasChanged();
                 await js.HideLoading();
@@ -402,8 +397,7 @@ public class Index : ComponentBase
                 SearchStatus.CurrentPage = Page.VehicleInfo;
                 SearchStatus.Success = true;
                 firebase.Log(searchTerm, "search_initial_screen", "method");
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = tempPlate, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 3 });
+                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = tempPlate, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 3 });
                 await VehicleSearchedSuccess.InvokeAsync();
                 StateHasChanged();
                 await js.HideLoading();
@@ -415,8 +409,7 @@ public class Index : ComponentBase
             // for example "ABC12", ends here.
             popup.Open("Atenção!", "Placa inválida.", "Por favor, verifique a informação digitada e tente novamente", "warning");
             SearchStatus.CurrentPage = Page.Index;
-            var applicationVersion = info.Version;
-            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "invalid_plate", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "invalid_plate", input = searchTerm, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
             StateHasChanged();
             await js.HideLoading();
             return;
@@ -465,9 +458,8 @@ public class Index : ComponentBase
             {
                 retVal = await api.GetPlateDataByPlate(plate);
             }
-            catch (ApplicationException ex)
+            catch (ApplicationException)
             {
-              _ = ex;
                 SearchStatus.CurrentPage = Page.Index;
                 StateHasChanged();
 
@@ -488,8 +480,7 @@ public class Index : ComponentBase
             if (retVal == null || string.IsNullOrWhiteSpace(retVal.Maker) || string.IsNullOrWhiteSpace(retVal.Model))
             {
                 popup.Open("Atenção!", "", "Veículo não encontrado", "warning");
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
                 SearchStatus.CurrentPage = Page.Index;
                 StateHasChanged();
 
@@ -570,12 +561,11 @@ public class Index : ComponentBase
                     {
                         TechnicalSpecsData data = new();
                         data.Groups = await api.GetTechnicalSpecs(retVal.Plate);
-                        TechnicalSpecsData newData = data;
                         // Specs are stored only when at least one group comes back. An empty or
                         // null list leaves the module unset, so it is not shown as empty.
                         if (data.Groups?.Count > 0)
                         {
-                            searchResult.TechnicalSpecsData = newData;
+                            searchResult.TechnicalSpecsData = data;
                         }
                         StateHasChanged();
                     }
@@ -590,10 +580,9 @@ public class Index : ComponentBase
                         // ObvavoId! only silences the compiler. A null ObvavoId throws
                         // InvalidOperationException, which the empty catch swallows.
                         data.BasicPack = await api.GetBasicPackByVersionId(searchResult.ObvavoId!.Value, year.Value);
-                        var newData = data;
-                        if (newData.BasicPack?.Count > 0)
+                        if (data.BasicPack?.Count > 0)
                         {
-                            searchResult.BasicPackData = newData;
+                            searchResult.BasicPackData = data;
                         }
                         StateHasChanged();
                     }
@@ -627,11 +616,10 @@ public class Index : ComponentBase
                 // This block sits outside the year check. A missing year or version id throws on
                 // .Value, and the catch leaves the revision plan unset.
                 data.Revisions = await api.GetRevisionPlans(searchResult.ObvavoId!.Value, year.Value);
-                RevisionPlan newData = data;
 
-                if (newData.Revisions?.Length > 0)
+                if (data.Revisions?.Length > 0)
                 {
-                    searchResult.RevisionPlanData = newData;
+                    searchResult.RevisionPlanData = data;
                 }
                 StateHasChanged();
             }
@@ -649,8 +637,7 @@ public class Index : ComponentBase
         {
             Console.WriteLine(ex.ToString());
             popup.Open("Atenção!", "", "Veículo não encontrado", "warning");
-            var applicationVersion = info.Version;
-            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
             SearchStatus.CurrentPage = Page.Index;
             StateHasChanged();
 
@@ -678,8 +665,7 @@ public class Index : ComponentBase
             if (retVal == null)
             {
                 popup.Open("Atenção!", "Veículo não encontrado.", "Tente outra forma de pesquisa", "warning");
-                var applicationVersion = info.Version;
-                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+                await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
                 SearchStatus.CurrentPage = Page.Index;
                 StateHasChanged();
 
@@ -744,10 +730,9 @@ public class Index : ComponentBase
                     {
                         BasicPackData data = new();
                         data.BasicPack = await api.GetBasicPackByVersionId(searchResult.ObvavoId!.Value, year.Value);
-                        var newData = data;
-                        if (newData.BasicPack?.Count > 0)
+                        if (data.BasicPack?.Count > 0)
                         {
-                            searchResult.BasicPackData = newData;
+                            searchResult.BasicPackData = data;
                         }
                         StateHasChanged();
                     }
@@ -775,10 +760,9 @@ public class Index : ComponentBase
                     {
                         TechnicalSpecsData data = new();
                         data.Groups = await api.GetTechnicalSpecs(retVal.Plate);
-                        TechnicalSpecsData newData = data;
                         if (data.Groups?.Count > 0)
                         {
-                            searchResult.TechnicalSpecsData = newData;
+                            searchResult.TechnicalSpecsData = data;
                         }
                         StateHasChanged();
                     }
@@ -791,11 +775,10 @@ public class Index : ComponentBase
                         // Equipment is looked up by the FIPE id as a string together with the
                         // model year. Only the chassis path loads this module.
                         data.Equipments = (await api.GetEquipments(fipeId.Value.ToString(), year.Value)).ToArray();
-                        EquipmentsData newData = data;
 
-                            if (newData.Equipments?.Length > 0)
+                            if (data.Equipments?.Length > 0)
                             {
-                                searchResult.EquipmentsData = newData;
+                                searchResult.EquipmentsData = data;
                             }
                         StateHasChanged();
                     }
@@ -813,11 +796,10 @@ public class Index : ComponentBase
                     RevisionPlan data = new();
 
                     data.Revisions = await api.GetRevisionPlans(searchResult.ObvavoId!.Value, year.Value);
-                    RevisionPlan newData = data;
 
-                    if (newData.Revisions?.Length > 0)
+                    if (data.Revisions?.Length > 0)
                     {
-                        searchResult.RevisionPlanData = newData;
+                        searchResult.RevisionPlanData = data;
                     }
                     
 
@@ -855,8 +837,7 @@ public class Index : ComponentBase
         catch
         {
             popup.Open("Atenção!", "", "Veículo não encontrado", "warning");
-            var applicationVersion = info.Version;
-            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = applicationVersion, platform = "android" }.ToJson(), ActionTypeId = 14 });
+            await api.CreateAnalytic(new Analytic { Detail = new { currentPage = "initial_screen", link = "wrong_not_found_vehicle", input = searchTerm, version = info.Version, platform = "android" }.ToJson(), ActionTypeId = 14 });
             SearchStatus.CurrentPage = Page.Index;
             StateHasChanged();
 
@@ -918,10 +899,9 @@ public class Index : ComponentBase
                 {
                     TechnicalSpecsData data = new();
                     data.Groups = await api.GetTechnicalSpecs(searchResult.DenatranData.Plate);
-                    TechnicalSpecsData newData = data;
                     if (data.Groups?.Count > 0)
                     {
-                        searchResult.TechnicalSpecsData = newData;
+                        searchResult.TechnicalSpecsData = data;
                     }
                     StateHasChanged();
                 }
@@ -934,10 +914,9 @@ public class Index : ComponentBase
                 {
                     BasicPackData data = new();
                     data.BasicPack = await api.GetBasicPackByVersionId(searchResult.ObvavoId.Value, year.Value);
-                    var newData = data;
-                    if (newData.BasicPack?.Count > 0)
+                    if (data.BasicPack?.Count > 0)
                     {
-                        searchResult.BasicPackData = newData;
+                        searchResult.BasicPackData = data;
                     }
                     StateHasChanged();
                 }
@@ -967,11 +946,10 @@ public class Index : ComponentBase
             // year.Value and ObvavoId.Value sit outside the null checks. A missing value throws, and
             // the catch leaves the revision plan as it was.
             data.Revisions = await api.GetRevisionPlans(searchResult.ObvavoId.Value, year.Value);
-            RevisionPlan newData = data;
 
-                if (newData.Revisions?.Length > 0)
+                if (data.Revisions?.Length > 0)
                 {
-                    searchResult.RevisionPlanData = newData;
+                    searchResult.RevisionPlanData = data;
                 }
             StateHasChanged();
         }
@@ -1002,14 +980,6 @@ public class Index : ComponentBase
     /// becomes "GOL  1.0", and the space before the group is kept.
     /// </summary>
     Regex yearRangeRemover = new Regex("\\([^()]+\\)");
-    private string rq(VehicleData x)
-    {
-        return yearRangeRemover.Replace(x.ModelDescription, "") + " / " + x.VersionDescription;
-    }
-    private string rr(VehicleData x)
-    {
-        return yearRangeRemover.Replace(x.ModelDescription, "") + " / " + x.VersionDescription;
-    }
     public bool IsTeltezoWeb;
 
     /// <summary>
