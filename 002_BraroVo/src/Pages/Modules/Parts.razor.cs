@@ -37,10 +37,10 @@ namespace BraroVo.Pages.Modules
         /// </summary>
         private List<MercadoLivreQuery> mercadoLivreQueries = new();
         /// <summary>
-        /// The cheapest filtered marketplace result for the part last clicked, despite the name.
+        /// The cheapest filtered marketplace result for the part last clicked.
         /// The offer popup is rendered only while this is not null.
         /// </summary>
-        private Models.Result partHigher;
+        private Models.Result cheapestOffer;
         private AftermarketPart itemLoading;
         private AftermarketParts aftermarketParts;
         private NicknameMatchs NicknameMatch;
@@ -173,8 +173,8 @@ namespace BraroVo.Pages.Modules
         {
             var quantity = result.Installments.Quantity;
             var amount = result.Installments.Amount;
-            var total = quantity * Convert.ToDecimal(amount);
-            var priceCalc = result.Price + Convert.ToDecimal(0.11);
+            var total = quantity * amount;
+            var priceCalc = result.Price + 0.11m;
 
             if (total <= priceCalc)
             {
@@ -590,11 +590,11 @@ namespace BraroVo.Pages.Modules
         {
             if (info.IsMobile && info.IsAndroid)
             {
-                await info.OpenUrl(partHigher.Permalink);
+                await info.OpenUrl(cheapestOffer.Permalink);
             }
             else
             {
-                await js.Runtime.InvokeVoidAsync("open", partHigher.Permalink, "_blank");
+                await js.Runtime.InvokeVoidAsync("open", cheapestOffer.Permalink, "_blank");
             }
 
             await api.CreateAnalytic(new Analytic
@@ -610,7 +610,7 @@ namespace BraroVo.Pages.Modules
                     PartnumberSelect = partNumberSelect,
                     MakerSelect = makerSelect,
                     NicknameId = lastNicknameIdSelect,
-                    Price = string.Format(Extensions.BrasilCulture, "{0:c2}", partHigher.Price),
+                    Price = string.Format(Extensions.BrasilCulture, "{0:c2}", cheapestOffer.Price),
                     IsGenuine = isGenuine
                 }.ToJson()
             });
@@ -660,7 +660,7 @@ namespace BraroVo.Pages.Modules
         /// itemLoading marks the clicked part while the popup data is prepared. The marketplace
         /// button that calls this exists only after the part's entry is cached.
         /// </summary>
-        async Task OpenPoupHigherPart(AftermarketPart part)
+        async Task OpenPopupCheapestOffer(AftermarketPart part)
         {
             itemLoading = part;
             this.StateHasChanged();
@@ -671,7 +671,7 @@ namespace BraroVo.Pages.Modules
             // The entry is looked up by the same Maker and PartNumber pair that the cache loop
             // stores.
             this.mercadoLivreResult = this.mercadoLivreQueries?.First(x => x.Maker == part.Maker && x.PartNumber == part.PartNumber)?.MercadoLivre;
-            partHigher = mercadoLivreResult?.Results?.Where(x => x.FilterResults(partNumberSelect, makerSelect)).OrderBy(x=> x.Price).FirstOrDefault();
+            cheapestOffer = mercadoLivreResult?.Results?.Where(x => x.FilterResults(partNumberSelect, makerSelect)).OrderBy(x=> x.Price).FirstOrDefault();
             popupMercadoLivre = "position:absolute";
             itemLoading = null;
             await api.CreateAnalytic(new Analytic
@@ -687,7 +687,7 @@ namespace BraroVo.Pages.Modules
                     PartnumberSelect = partNumberSelect,
                     MakerSelect = makerSelect,
                     NicknameId = lastNicknameIdSelect,
-                    Price = string.Format(Extensions.BrasilCulture, "{0:c2}", partHigher.Price),
+                    Price = string.Format(Extensions.BrasilCulture, "{0:c2}", cheapestOffer.Price),
                     IsGenuine = isGenuine
                 }.ToJson()
             });
