@@ -155,13 +155,13 @@ namespace BraroVo.Models.BudgetingModels
 
                 PartType type = (PartType)part.PartType;
                 // Gross value before discount, for example 2 × 150 = 300.
-                decimal totalToAdd = (decimal)part.Amount * part.Price;
+                decimal totalToAdd = part.Amount * part.Price;
                 decimal totalToAddLiquid = 0;
 
                 if (part.IsEstimation == false)
                 {
                     // With a 10 percent discount: 2 × (150 − 15) = 270.
-                    totalToAddLiquid = (decimal)part.Amount * (part.Price - (part.Price * (part.Discount / 100)));
+                    totalToAddLiquid = part.Amount * (part.Price - (part.Price * (part.Discount / 100)));
                 }
 
                 switch (type)

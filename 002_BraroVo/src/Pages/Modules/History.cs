@@ -192,7 +192,6 @@ public class History : ComponentBase
             if (budget != null && budget.Revisions != null && budget.Revisions.Any())
             {
                 requestBudgets.Add(request, budget);
-                budget.Revisions.OrderBy(r => r.Id).Last();
                 var revision = await api.GetLastRevisionOpen(budget.Id);
                 if (revision?.RevisionParts != null && revision.RevisionParts.Any())
                 {
@@ -228,7 +227,6 @@ public class History : ComponentBase
         Budget? budget = (await api.GetListBudget(0, Int32.MaxValue)).FirstOrDefault(b => b.Plate == plate);
         if (budget != null && budget.Revisions != null && budget.Revisions.Any())
         {
-            budget.Revisions.OrderBy(r => r.Id).Last();
             var revision = await api.GetLastRevisionOpen(budget.Id);
             if (revision?.RevisionParts != null && revision.RevisionParts.Any())
             {
