@@ -85,10 +85,10 @@ public static class Extensions
         // recursion also absorbs repeated prefixes.
         if (upperMaker == "NOVO" || upperMaker == "NOVA" || upperMaker == "NEW" || upperMaker == "T")
         {
-            var above = SplitVehicleDescription(version);
+            var rest = SplitVehicleDescription(version);
             // When the rest of the text is blank, the recursive call returns nulls and the maker
             // ends with a trailing space.
-            return ($"{maker} {above.maker}", above.version);
+            return ($"{maker} {rest.maker}", rest.version);
         }
 
         return (maker, version);

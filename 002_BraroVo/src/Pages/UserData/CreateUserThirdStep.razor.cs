@@ -99,10 +99,9 @@ namespace BraroVo.Pages.UserData
         async Task HelpDesk()
         {
             navigator.NavigateTo("/helpdeskexternal");
-            var osname = info.Version;
             // The version comes from ApplicationInfo, while device_os is fixed text. HelpDeskWeb
             // logs the same page and action without these two fields.
-            await api.CreateAnalyticWithoutLogin(new Analytic { ActionTypeId = 3, Detail = new { page = "create_user", action = "helpdesk", version = osname, device_os = "android" }.ToJson() });
+            await api.CreateAnalyticWithoutLogin(new Analytic { ActionTypeId = 3, Detail = new { page = "create_user", action = "helpdesk", version = info.Version, device_os = "android" }.ToJson() });
             await js.UpdateMasks();
         }
         async Task HelpDeskWeb()

@@ -25,7 +25,7 @@ namespace BraroVo.Pages.UserData
         [Inject] ObvavoApiService api { get; set; }
         [CascadingParameter]
         public SearchStatus? SearchStatus { get; set; }
-        string temp = string.Empty;
+        string reply = string.Empty;
         string licenceTerm = string.Empty;
         /// <summary>
         /// SearchStatus must be cascaded by an enclosing component. Its Success flag is set to
@@ -41,10 +41,10 @@ namespace BraroVo.Pages.UserData
 
         async Task GetTerm()
         {
-            temp = await obvavoService.GetLicenceTerm();
+            reply = await obvavoService.GetLicenceTerm();
             // The JSON reply is read as JSON, so its escapes come out as the characters they stand
             // for; blank lines become HTML breaks. The result is rendered as raw markup.
-            licenceTerm = System.Text.Json.JsonDocument.Parse(temp).RootElement.GetProperty("terms").GetString().Replace("\n\n", "<br/> <br/>");
+            licenceTerm = System.Text.Json.JsonDocument.Parse(reply).RootElement.GetProperty("terms").GetString().Replace("\n\n", "<br/> <br/>");
         }
     }
 }

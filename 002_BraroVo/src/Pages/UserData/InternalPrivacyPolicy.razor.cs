@@ -23,7 +23,7 @@ namespace BraroVo.Pages.UserData
         [Inject] CepApiService cep { get; set; }
         [Inject] JavaScriptWrapper js { get; set; }
         [Inject] ObvavoApiService api { get; set; }
-        string temp = string.Empty;
+        string reply = string.Empty;
         string privacy = string.Empty;
         [CascadingParameter]
         public SearchStatus? SearchStatus { get; set; }
@@ -40,10 +40,10 @@ namespace BraroVo.Pages.UserData
         }
         async Task GetPrivacy()
         {
-            temp = await obvavoService.GetPrivacy();
+            reply = await obvavoService.GetPrivacy();
             // The JSON reply is read as JSON, so its escapes come out as the characters they stand
             // for; blank lines become HTML breaks. The result is rendered as raw markup.
-            privacy = System.Text.Json.JsonDocument.Parse(temp).RootElement.GetProperty("privacy").GetString().Replace("\n\n", "<br/> <br/>");
+            privacy = System.Text.Json.JsonDocument.Parse(reply).RootElement.GetProperty("privacy").GetString().Replace("\n\n", "<br/> <br/>");
 
         }
     }

@@ -30,9 +30,9 @@ namespace BraroVo.Pages.UserData.HelpDesk
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            var obvavo = await obvavoService.GetFaq();
+            var faqTitles = await obvavoService.GetFaq();
 
-            this.listAllFaq = obvavo.ToHashSet();
+            this.listAllFaq = faqTitles.ToHashSet();
 
             // Clears the cascaded search status once the questions are loaded.
             SearchStatus.Success = false;
