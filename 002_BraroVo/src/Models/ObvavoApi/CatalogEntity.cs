@@ -74,7 +74,7 @@ namespace BraroVo.Models.ObvavoApi
     }
 
     /// <summary>
-    /// Element types of the list wrappers in XblEntity.cs; no member of theirs is read.
+    /// Element types of the list wrappers in Entities.cs; no member of theirs is read.
     /// </summary>
     [DataContract(Namespace = "")]
     [Serializable]
