@@ -29,7 +29,7 @@ namespace BraroVo.Services
             // The token is saved and set on the API client before fetching the user, since that
             // request needs it.
             await _localStorage.SetItemAsStringAsync("token", token);
-            _api._token = token;
+            _api.Token = token;
             var u = await _api.GetUser();
             await _localStorage.SetItemAsync("user", u);
             return true;
@@ -53,7 +53,7 @@ namespace BraroVo.Services
         {
             // Clearing the in-memory token and both storage keys means no saved session is left
             // for later visits.
-            _api._token = string.Empty;
+            _api.Token = string.Empty;
             await _localStorage.RemoveItemAsync("token");
             await _localStorage.RemoveItemAsync("user");
             _navigator.NavigateTo("/login", false, false);

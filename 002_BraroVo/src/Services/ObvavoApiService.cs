@@ -79,19 +79,18 @@ namespace BraroVo.Services
         {
             // The token is read from local storage only when the cached value is blank, so a token
             // set in memory wins over the stored one.
-            if (string.IsNullOrWhiteSpace(_token))
+            if (string.IsNullOrWhiteSpace(Token))
             {
-                var token = await LocalStorage.GetItemAsStringAsync("token");
-                _token = token; 
+                Token = await LocalStorage.GetItemAsStringAsync("token");
             }
             
 
             // An empty string read from storage still counts as logged in here, because only null
             // is tested; GetToken treats blank and null alike.
-            return _token != null;
+            return Token != null;
         }
         
-        public string _token { get; set; }
+        public string Token { get; set; }
         /// <summary>
         /// Every authenticated call in this class puts the returned value into the query string as
         /// key, so the token travels in the URL rather than in a header.
@@ -100,19 +99,18 @@ namespace BraroVo.Services
         {
             // The same lazy load as CheckLoginInfo: storage is read only while the in-memory token
             // is null or whitespace.
-            if (string.IsNullOrWhiteSpace(_token))
+            if (string.IsNullOrWhiteSpace(Token))
             {
-                var token = await LocalStorage.GetItemAsStringAsync("token");
-                _token = token;
+                Token = await LocalStorage.GetItemAsStringAsync("token");
             }
 
             // With no token at all the user is sent to RootPath, but the method still returns the
             // blank value, so the caller's request goes out with an empty key.
-            if (string.IsNullOrWhiteSpace(_token))
+            if (string.IsNullOrWhiteSpace(Token))
             {
                 Navigator.NavigateTo(RootPath);
             }
-            return _token;
+            return Token;
         }
 
         /// <summary>
