@@ -168,11 +168,9 @@ namespace BraroVo.Shared
         {
             if (firstRender)
             {
-                var data = await localStorage.GetItemAsync<List<ObvavoApi.AftermarketPart>>("ListAftermarketPart");
-                SelectedParts = data;
+                SelectedParts = await localStorage.GetItemAsync<List<ObvavoApi.AftermarketPart>>("ListAftermarketPart");
 
-                var data2 = await localStorage.GetItemAsync<ObvavoApi.FullResult>("SearchResult");
-                SearchResult = data2;
+                SearchResult = await localStorage.GetItemAsync<ObvavoApi.FullResult>("SearchResult");
 
                 // Forces a re-render with the loaded data before printing, so the dialog shows the
                 // filled-in list.

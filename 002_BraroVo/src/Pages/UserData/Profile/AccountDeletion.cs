@@ -132,8 +132,7 @@ namespace BraroVo.Pages.UserData.Profile
         {
             if (firstRender)
             {
-                TrialClient userXl = await localStorage.GetItemAsync<TrialClient>("user");
-                user = userXl;
+                user = await localStorage.GetItemAsync<TrialClient>("user");
                 // Clears the shared search flag when the page opens.
                 SearchStatus.Success = false;
                 StateHasChanged();
