@@ -8,7 +8,7 @@ public class _Imports : ComponentBase
     /// <summary>
     /// Renders nothing; the class only carries the component namespace imports.
     /// </summary>
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
     }
 }
